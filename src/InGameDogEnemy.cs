@@ -30,7 +30,7 @@ public class InGameDogEnemy : IngameEnemy {
         patternAnimationHelper.gameObject.SetActive(false);
         IsAlreadyStartDestroy = false;
         move_speed = firstMoveSpeed;
-        Stage data = PlayerDataSaveManager.Instance.GetStage(stage_index);
+        StageData data = PlayerDataSaveManager.Instance.GetStage(stage_index);
         // HP is twice the stage base, truncated to int: base_hp 40 gives 80.
         Max_Hp = (int)(data.base_hp * 2d);
         Power = data.base_power;

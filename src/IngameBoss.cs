@@ -67,7 +67,7 @@ public class IngameBoss : IngameEnemy
 
         move_speed = firstMoveSpeed;
 
-        Stage stageData = PlayerDataSaveManager.Instance.GetStage(stage_index);
+        StageData stageData = PlayerDataSaveManager.Instance.GetStage(stage_index);
 
         Max_Hp = stageData.boss_Hp;
         Power = stageData.boss_Dmg;

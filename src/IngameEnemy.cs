@@ -209,7 +209,7 @@ public class IngameEnemy : BaseUnit
         IsAlreadyStartDestroy = false;
         move_speed = firstMoveSpeed;
 
-        Stage data = PlayerDataSaveManager.Instance.GetStage(stage_index);
+        StageData data = PlayerDataSaveManager.Instance.GetStage(stage_index);
 
         // Semi-bosses get ten times the stage's health and coin reward but the same power; for
         // base health 50, that is 500.

@@ -5,7 +5,6 @@
  * boss kill raises the stage index and starts the next wave. Round end or game over stores the
  * stage as the best stage and resets the index, the count and the wave display.
  */
-using Serialization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -113,7 +112,7 @@ public class MonsterSpawnManager : MonoBehaviour
         SetFirstStageIndex(0);
         EnemyMakeDelay = defaultEnemySpawnDelay;
 
-        MaxStageIndex = PlayerDataSaveManager.Instance.stageData.GetStageCount;
+        MaxStageIndex = PlayerDataSaveManager.Instance.stageData.GetStageCount();
         enemyDestoryEvent = new EventData(gameObject, delegate (Component poster) { EnemyDestroy(poster); });
         EventManager.Instance.AddListener(MessageCode.BULLET_GETCOIN, enemyDestoryEvent);
         EventManager.Instance.AddListener(MessageCode.BULLET_ARROW_CLEAR, enemyDestoryEvent);

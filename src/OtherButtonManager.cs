@@ -14,7 +14,6 @@ using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using System.Collections.Generic;
 using UnityEngine.Events;
-using Medalion.Purchasing;
 
 public class OtherButtonManager : MonoBehaviour
 {
@@ -299,7 +298,7 @@ public class OtherButtonManager : MonoBehaviour
 
         // These two run right after the fade is requested, so they happen before the zoom-out and
         // the On_Start post.
-        DataEditor.Instance.ValidCheck();
+        DataManager.Instance.ValidCheck();
 
 
         NewInGameUIManager.Instance.SetActiveStartAnim(true);

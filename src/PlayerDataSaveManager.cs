@@ -30,12 +30,12 @@ public class PlayerDataSaveManager : MonoBehaviour
     public List<DataItem> treasureItems = new List<DataItem>();
     public List<DataPromotionTicket> dataPromotionTickets = new List<DataPromotionTicket>();
 
-    public DataStage stageData;
+    public DataManager stageData;
 
     [System.NonSerialized]
     public DataWeaponItem[] allWeaponDatas;
 
-    public Stage GetStage(int index)
+    public StageData GetStage(int index)
     {
         return stageData.GetStageData(index);
     }
@@ -223,7 +223,7 @@ public class PlayerDataSaveManager : MonoBehaviour
         // save.
         IsLoadAll = true;
 
-        DataEditor.Instance.ValidCheck();
+        DataManager.Instance.ValidCheck();
 
         // Writes the padded and migrated data back so the next load starts from it.
         Save();
