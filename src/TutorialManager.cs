@@ -1,0 +1,42 @@
+/*
+ * Shows the tutorial pages one at a time. StartTutorialFromFirst opens tutorialPanel at the first
+ * page; StopAndMoveNextIndex, called when a battle starts, closes a running tutorial and moves its
+ * index on to the next page.
+ */
+using UnityEngine;
+
+public class TutorialManager : MonoBehaviour
+{
+    private static TutorialManager instance;
+    public static TutorialManager Instance => instance;
+
+    public GameObject tutorialPanel;
+    public GameObject[] tutorialPages;
+
+    private int currentIndex;
+
+    private void Awake()
+    {
+        instance = this;
+    }
+
+    public void StartTutorialFromFirst()
+    {
+        currentIndex = 0;
+        for (int i = 0; i < tutorialPages.Length; i++)
+        {
+            tutorialPages[i].SetActive(i == currentIndex);
+        }
+        tutorialPanel.SetActive(true);
+    }
+
+    public void StopAndMoveNextIndex()
+    {
+        if (!tutorialPanel.activeSelf)
+            return;
+
+        tutorialPages[currentIndex].SetActive(false);
+        currentIndex = Mathf.Min(currentIndex + 1, tutorialPages.Length - 1);
+        tutorialPanel.SetActive(false);
+    }
+}
