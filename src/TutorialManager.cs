@@ -1,7 +1,7 @@
 /*
  * Shows the tutorial pages one at a time. StartTutorialFromFirst opens tutorialPanel at the first
- * page; StopAndMoveNextIndex, called when a battle starts, closes a running tutorial and moves its
- * index on to the next page.
+ * page; StopAndMoveNextIndex, called when a battle starts, ends the step a running tutorial waits
+ * on and shows the next page, or closes the panel after the last page.
  */
 using UnityEngine;
 
@@ -36,7 +36,10 @@ public class TutorialManager : MonoBehaviour
             return;
 
         tutorialPages[currentIndex].SetActive(false);
-        currentIndex = Mathf.Min(currentIndex + 1, tutorialPages.Length - 1);
-        tutorialPanel.SetActive(false);
+        currentIndex++;
+        if (currentIndex < tutorialPages.Length)
+            tutorialPages[currentIndex].SetActive(true);
+        else
+            tutorialPanel.SetActive(false);
     }
 }
