@@ -1,6 +1,7 @@
 /*
  * Fades a full-screen Image between the colours of a list: FadeFromTo waits its delay, blends
- * from one listed colour to another over fadeTime and then calls back.
+ * from one listed colour to another over fadeTime and then calls back. It runs on real time, so a
+ * paused game still fades.
  */
 using System;
 using System.Collections;
@@ -32,8 +33,8 @@ public class FadeInOutManager : MonoBehaviour
 
     IEnumerator IeFade(Color from, Color to, Action callback, float delay)
     {
-        yield return new WaitForSeconds(delay);
-        for (float nowTime = 0; nowTime < fadeTime; nowTime += Time.deltaTime)
+        yield return new WaitForSecondsRealtime(delay);
+        for (float nowTime = 0; nowTime < fadeTime; nowTime += Time.unscaledDeltaTime)
         {
             fadeImage.color = Color.Lerp(from, to, nowTime / fadeTime);
             yield return null;
