@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (host, not rebuilt): UnityEvent, pointer event data and handler interfaces, and the uGUI components as plain state.
+using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -9,26 +11,33 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    /// <summary>Listeners called in the order added; Invoke calls those present when it starts.</summary>
-    public class UnityEventBase<TAction> where TAction : class
+    /// <summary>
+    /// Listeners called in the order added; Invoke calls those present when it starts. They are kept
+    /// outside the event, so an Instantiate copy (events are [Serializable] data) starts without them, as in Unity.
+    /// </summary>
+    public abstract class UnityEventBase<TAction> where TAction : class
     {
-        protected readonly List<TAction> calls = new List<TAction>();
+        static readonly ConditionalWeakTable<object, List<TAction>> table = new ConditionalWeakTable<object, List<TAction>>();
+        protected List<TAction> calls { get { return table.GetValue(this, k => new List<TAction>()); } }
         public void AddListener(TAction call) { calls.Add(call); }
         public void RemoveListener(TAction call) { calls.Remove(call); }
         public void RemoveAllListeners() { calls.Clear(); }
         public int GetPersistentEventCount() { return 0; }
     }
 
+    [Serializable]
     public class UnityEvent : UnityEventBase<UnityAction>
     {
         public void Invoke() { foreach (var c in calls.ToArray()) c(); }
     }
 
+    [Serializable]
     public class UnityEvent<T0> : UnityEventBase<UnityAction<T0>>
     {
         public void Invoke(T0 arg0) { foreach (var c in calls.ToArray()) c(arg0); }
     }
 
+    [Serializable]
     public class UnityEvent<T0, T1> : UnityEventBase<UnityAction<T0, T1>>
     {
         public void Invoke(T0 arg0, T1 arg1) { foreach (var c in calls.ToArray()) c(arg0, arg1); }
@@ -124,7 +133,7 @@ namespace UnityEngine
         public bool ignoreParentGroups;
 
         /// <summary>Walks the groups from t upward until one ignores its parents; false once any says no.</summary>
-        internal static bool Allows(Transform t, System.Func<CanvasGroup, bool> says)
+        internal static bool Allows(Transform t, Func<CanvasGroup, bool> says)
         {
             for (; t != null; t = t.parent)
                 foreach (var g in t.GetComponents<CanvasGroup>())
@@ -197,6 +206,7 @@ namespace UnityEngine.UI
 
     public class Button : Selectable, IPointerClickHandler
     {
+        [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
 
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
@@ -218,6 +228,7 @@ namespace UnityEngine.UI
     /// </summary>
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
     {
+        [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         public RectTransform content;
