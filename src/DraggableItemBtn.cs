@@ -1,0 +1,88 @@
+/*
+ * One weapon in the lobby's weapon list: shows the item's icon and how many copies are free to
+ * equip. Held down for holdSecForDrag, or pulled upward out of its DraggableRectBtn, it pops a
+ * DraggingItem that carries a free copy of the item to a tank slot. Only one drag starts per press.
+ */
+using System.Collections;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class DraggableItemBtn : MonoBehaviour, IPointerDownHandler
+{
+    /// <summary>
+    /// The list button itself; posted with EventClickOther when it is pressed.
+    /// </summary>
+    public Button linkedBtn;
+
+    [SerializeField] Image iconImage;
+    [SerializeField] Text countText;
+    [SerializeField] float holdSecForDrag = 0.5f;
+
+    DataWeaponItem data;
+    public DataWeaponItem Data => data;
+
+    Coroutine dragCor;
+    bool isDragStarted;
+
+    public void SetData(DataWeaponItem data)
+    {
+        this.data = data;
+        name = data.itemName;
+        UpdateContent();
+    }
+
+    /// <summary>
+    /// Free copies are the owned ones not linked to a slot of the tank in use.
+    /// </summary>
+    public void UpdateContent()
+    {
+        iconImage.sprite = data.ItemSprites[0];
+        countText.text = (data.currentObtainCount - data.UsingAmount).ToString();
+    }
+
+    public void OnPointerDown(PointerEventData eventData)
+    {
+        isDragStarted = false;
+        OnPointDownForStartDragInSec(holdSecForDrag);
+    }
+
+    /// <summary>
+    /// Starts the drag after sec seconds of real time if the pointer stays down the whole time; with
+    /// 0 it starts at once. A new call replaces a pending one.
+    /// </summary>
+    public void OnPointDownForStartDragInSec(float sec)
+    {
+        if (dragCor != null)
+        {
+            StopCoroutine(dragCor);
+        }
+        dragCor = StartCoroutine(IeStartDragInSec(sec));
+    }
+
+    IEnumerator IeStartDragInSec(float sec)
+    {
+        float heldTime = 0f;
+        while (heldTime < sec)
+        {
+            yield return null;
+            if (!Input.GetMouseButton(0))
+            {
+                dragCor = null;
+                yield break;
+            }
+            heldTime += Time.unscaledDeltaTime;
+        }
+        dragCor = null;
+
+        // No copy left to equip, or this press already started a drag.
+        if (isDragStarted || !data.IsEquipalbeRightNow)
+        {
+            yield break;
+        }
+        isDragStarted = true;
+
+        DraggingItem itemDrag = ObjectPoolManager.Instance.draggingItemPool.PopObject().GetComponent<DraggingItem>();
+        itemDrag.StartDrag(data, null);
+    }
+}
