@@ -1,7 +1,7 @@
 /*
  * One weapon in the lobby's weapon list: shows the item's icon and how many copies are free to
  * equip. Held down for holdSecForDrag, or pulled upward out of its DraggableRectBtn, it pops a
- * DraggingItem that carries a free copy of the item to a tank slot. Only one drag starts per press.
+ * DraggingItem that carries a free copy of the item to a tank slot.
  */
 using System.Collections;
 using UnityEngine;
@@ -43,16 +43,20 @@ public class DraggableItemBtn : MonoBehaviour, IPointerDownHandler
 
     public void OnPointerDown(PointerEventData eventData)
     {
-        isDragStarted = false;
         OnPointDownForStartDragInSec(holdSecForDrag);
     }
 
     /// <summary>
-    /// Starts the drag after sec seconds of real time if the pointer stays down the whole time; with
-    /// 0 it starts at once. A new call replaces a pending one.
+    /// Starts the drag after sec seconds of real time if the pointer stays down and within 10 pixels
+    /// of where it was; with 0 it starts at once. A new call replaces a pending one, and none starts
+    /// while a drag begun here is still held.
     /// </summary>
     public void OnPointDownForStartDragInSec(float sec)
     {
+        if (isDragStarted)
+        {
+            return;
+        }
         if (dragCor != null)
         {
             StopCoroutine(dragCor);
@@ -62,27 +66,41 @@ public class DraggableItemBtn : MonoBehaviour, IPointerDownHandler
 
     IEnumerator IeStartDragInSec(float sec)
     {
+        Vector2 pressPos = Input.mousePosition;
         float heldTime = 0f;
         while (heldTime < sec)
         {
             yield return null;
-            if (!Input.GetMouseButton(0))
+            if (!Input.GetMouseButton(0) || ((Vector2)Input.mousePosition - pressPos).magnitude > 10f)
             {
                 dragCor = null;
                 yield break;
             }
             heldTime += Time.unscaledDeltaTime;
         }
-        dragCor = null;
 
-        // No copy left to equip, or this press already started a drag.
-        if (isDragStarted || !data.IsEquipalbeRightNow)
+        // Only a free copy can be dragged out.
+        if (data.IsEquipalbeRightNow)
         {
-            yield break;
-        }
-        isDragStarted = true;
+            isDragStarted = true;
+            DraggingItem itemDrag = ObjectPoolManager.Instance.draggingItemPool.PopObject().GetComponent<DraggingItem>();
+            itemDrag.StartDrag(data, null);
 
-        DraggingItem itemDrag = ObjectPoolManager.Instance.draggingItemPool.PopObject().GetComponent<DraggingItem>();
-        itemDrag.StartDrag(data, null);
+            while (Input.GetMouseButton(0))
+            {
+                yield return null;
+            }
+            isDragStarted = false;
+        }
+        dragCor = null;
+    }
+
+    /// <summary>
+    /// Disabling stops the coroutine, so its press is over.
+    /// </summary>
+    void OnDisable()
+    {
+        isDragStarted = false;
+        dragCor = null;
     }
 }
