@@ -1,0 +1,127 @@
+/*
+ * The start: builds the scene (GameScene), then reads one host act per line from standard input
+ * and drives the frame loop. The acts are a player's taps, drags and joystick moves, delivered to
+ * the game's own handlers; what they show comes from the game's Text objects and its save.
+ */
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    const string Help = "commands: tap <button> | drag <weapon button> <slot index> | joystick <x> <y> | release | run <frames> | seconds <s> | print <name> | state | buttons | quit";
+
+    public static void Main()
+    {
+        GameScene.Build();
+        Console.WriteLine("Lobby ready. " + Help);
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#"))
+                continue;
+            Console.WriteLine("> " + line);
+            if (line == "quit")
+                break;
+            try
+            {
+                Console.WriteLine(Execute(line));
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + e.Message);
+            }
+        }
+    }
+
+    /// <summary>Runs one typed act and returns what it reports.</summary>
+    public static string Execute(string line)
+    {
+        string[] a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        switch (a[0])
+        {
+            case "tap":
+                Host.Click(Named(a[1]));
+                Host.Step();
+                return "tapped " + a[1];
+            case "drag":
+                return Drag(Named(a[1]), int.Parse(a[2]));
+            case "joystick":
+                GameObject stick = Named("Joystick");
+                Vector2 basePos = stick.GetComponent<JoystickController>().baseTrs.position;
+                Vector2 to = basePos + new Vector2(Float(a[1]), Float(a[2])) * 100f;
+                Host.PointerDown(stick, basePos);
+                Host.Drag(stick, to);
+                Host.Step();
+                return "joystick " + JoystickController.vector;
+            case "release":
+                Host.PointerUp(Named("Joystick"), Vector2.zero);
+                Host.Step();
+                return "joystick released";
+            case "run":
+                Host.Run(int.Parse(a[1]));
+                return "ran " + a[1] + " frames, time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture);
+            case "seconds":
+                Host.RunSeconds(Float(a[1]));
+                return "time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture);
+            case "print":
+                return Describe(Named(a[1]));
+            case "state":
+                return State();
+            case "buttons":
+                return string.Join(" ", Host.FindAll<Button>().Where(b => b.gameObject.activeInHierarchy).Select(b => b.name));
+            default:
+                return Help;
+        }
+    }
+
+    static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    static GameObject Named(string name)
+    {
+        return Host.Find(name) ?? throw new ArgumentException("no object named " + name);
+    }
+
+    /// <summary>Holds a weapon button until its drag starts, then lets go over the tank slot.</summary>
+    static string Drag(GameObject btn, int slotIndex)
+    {
+        TankSlot slot = TankManager.Instance.TankSlotList[slotIndex];
+        Vector2 from = Camera.main.WorldToScreenPoint(btn.transform.position);
+        Host.PointerDown(btn, from);
+        Host.RunSeconds(0.6f);
+        Vector2 to = Camera.main.WorldToScreenPoint(slot.transform.position);
+        Input.SetMouse(to, true);
+        Host.Step();
+        Host.PointerUp(btn, to);
+        Host.Run(2);
+        return slot.name + ": " + (slot.item != null ? slot.item.GetItemData().itemName : "empty");
+    }
+
+    static string Describe(GameObject go)
+    {
+        var text = go.GetComponent<Text>();
+        if (text != null)
+            return go.name + ": " + text.text;
+        return go.name + (go.activeInHierarchy ? " active" : " inactive") + " at " + go.transform.position;
+    }
+
+    /// <summary>The player's state as the game holds it.</summary>
+    public static string State()
+    {
+        var sb = new StringBuilder();
+        TankManager tank = TankManager.Instance;
+        sb.AppendLine("coins " + tank.Coin + ", gems " + tank.Dia);
+        sb.AppendLine("tank " + tank.TankData.itemName + (tank.isOnGame ? ", in a round" : ", in the lobby"));
+        if (tank.isOnGame)
+            sb.AppendLine("stage " + MonsterSpawnManager.Instance.CurrentStageIndex + ", kills " + MonsterSpawnManager.Instance.CurrentDestroyNumber
+                + ", hp " + IngameTank.Instance.Current_Hp + "/" + tank.TankMaxHp);
+        sb.AppendLine("wave " + NewInGameUIManager.Instance.waveText.text + ", score " + ScoreCalculator.Instance.CurrentScore
+            + ", best score " + ScoreCalculator.Instance.BestScore + ", best stage " + ScoreCalculator.Instance.BestStageIndex);
+        sb.Append("slots " + string.Join(", ", tank.TankSlotList.Select(s => s.SlotType + "=" + (s.item != null ? s.item.GetItemData().itemName : "empty"))));
+        return sb.ToString();
+    }
+}
