@@ -8,7 +8,7 @@ using UnityEngine;
 public class EffectController : PoolableObject
 {
     [SerializeField] SpriteRenderer sr;
-    [SerializeField] Sprite[] sprites;
+    [SerializeField] Sprite[] sprites = new Sprite[0];
     [SerializeField] float duration = 0.5f;
 
     void OnEnable()
