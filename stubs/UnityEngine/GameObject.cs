@@ -1,0 +1,237 @@
+// Stand-in for the Unity engine (host, not rebuilt): GameObject, Component, Behaviour, MonoBehaviour (lifecycle, coroutines, Invoke).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal Transform transformRef;
+        internal readonly bool isAsset;
+        bool active = true;
+        public int layer;
+        string tagName = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, Type.EmptyTypes) { }
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            isAsset = Host.BuildingAssets;
+            var t = components.Any(c => typeof(RectTransform).IsAssignableFrom(c)) ? new RectTransform() : new Transform();
+            t.go = this;
+            transformRef = t;
+            this.components.Add(t);
+            if (isAsset) Host.assets.Add(this); else Host.roots.Add(this);
+            foreach (var c in components) if (!typeof(Transform).IsAssignableFrom(c)) AddComponent(c);
+        }
+        internal GameObject(string name, GameObject copyOf, object unused)
+        {
+            this.name = name;
+            isAsset = Host.BuildingAssets;
+            if (isAsset) Host.assets.Add(this);
+            active = copyOf.active; layer = copyOf.layer; tagName = copyOf.tagName;
+        }
+
+        public GameObject gameObject => this;
+        public Transform transform => transformRef;
+        public string tag { get => tagName; set => tagName = value; }
+        public bool CompareTag(string tag) => tagName == tag;
+        public bool activeSelf => active;
+        internal bool ActiveChain => active && (transformRef.parentTransform == null || transformRef.parentTransform.go.ActiveChain);
+        public bool activeInHierarchy => !isDestroyed && !isAsset && ActiveChain;
+        public void SetActive(bool value)
+        {
+            if (active == value) return;
+            active = value;
+            if (!isAsset) Host.Refresh(this);
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type type)
+        {
+            if (typeof(Transform).IsAssignableFrom(type)) return type == typeof(RectTransform) ? transformRef.ToRect() : transformRef;
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                    if (need != null && GetComponent(need) == null) AddComponent(need);
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.go = this;
+            components.Add(c);
+            if (c is MonoBehaviour mb && !isAsset)
+            {
+                Host.behaviours.Add(mb);
+                mb.Sync();
+            }
+            return c;
+        }
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type type)
+        {
+            foreach (var c in components) if (type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
+        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
+        public Component[] GetComponents(Type type) => components.Where(type.IsInstanceOfType).ToArray();
+        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(components.OfType<T>()); }
+
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
+        public Component GetComponentInChildren(Type type, bool includeInactive) => (Component)Collect(type, includeInactive, true).FirstOrDefault();
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => Collect(typeof(T), includeInactive, false).Cast<T>().ToArray();
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
+        public void GetComponentsInChildren<T>(List<T> result) => GetComponentsInChildren(false, result);
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Collect(type, includeInactive, false).Cast<Component>().ToArray();
+        IEnumerable<object> Collect(Type type, bool includeInactive, bool first)
+        {
+            if (!includeInactive && !ActiveChain) yield break;
+            foreach (var c in components.ToArray()) if (type.IsInstanceOfType(c)) { yield return c; if (first) yield break; }
+            foreach (var ch in transformRef.children.ToArray())
+                foreach (var c in ch.go.Collect(type, includeInactive, first)) { yield return c; if (first) yield break; }
+        }
+        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
+        public T GetComponentInParent<T>(bool includeInactive) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
+        public Component GetComponentInParent(Type type, bool includeInactive = false)
+        {
+            for (var t = transformRef; t != null; t = t.parentTransform)
+                if (includeInactive || t.go.ActiveChain) { var c = t.go.GetComponent(type); if (c != null) return c; }
+            return null;
+        }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var r = new List<T>();
+            for (var t = transformRef; t != null; t = t.parentTransform)
+                if (includeInactive || t.go.ActiveChain) r.AddRange(t.go.components.OfType<T>());
+            return r.ToArray();
+        }
+
+        public void SendMessage(string methodName) => Host.Send(this, methodName);
+        public void SendMessage(string methodName, object value) => Host.Send(this, methodName, value);
+        public void SendMessage(string methodName, object value, SendMessageOptions options) => Host.Send(this, methodName, value);
+        public void SendMessage(string methodName, SendMessageOptions options) => Host.Send(this, methodName);
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            foreach (var t in Collect(typeof(Transform), false, false).Cast<Transform>().ToArray())
+                if (value == null) Host.Send(t.go, methodName); else Host.Send(t.go, methodName, value);
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (name.Contains('/')) return Host.Find(name) is GameObject g && g.activeInHierarchy ? g : null;
+            return Host.AllSceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        }
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+        public static GameObject FindGameObjectWithTag(string tag) => Host.AllSceneObjects().FirstOrDefault(g => g.tagName == tag && g.activeInHierarchy);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Host.AllSceneObjects().Where(g => g.tagName == tag && g.activeInHierarchy).ToArray();
+    }
+
+    public class Component : Object
+    {
+        internal GameObject go;
+        public GameObject gameObject => go;
+        public Transform transform => go?.transformRef;
+        public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
+        public string tag { get => go.tag; set => go.tag = value; }
+        public bool CompareTag(string tag) => go.CompareTag(tag);
+        internal virtual void OnCloned() { }
+
+        public T GetComponent<T>() => go.GetComponent<T>();
+        public Component GetComponent(Type type) => go.GetComponent(type);
+        public Component GetComponent(string type) => go.GetComponent(type);
+        public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
+        public T[] GetComponents<T>() => go.GetComponents<T>();
+        public Component[] GetComponents(Type type) => go.GetComponents(type);
+        public void GetComponents<T>(List<T> results) => go.GetComponents(results);
+        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
+        public Component GetComponentInChildren(Type type, bool includeInactive = false) => go.GetComponentInChildren(type, includeInactive);
+        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => go.GetComponentsInChildren(includeInactive, result);
+        public void GetComponentsInChildren<T>(List<T> result) => go.GetComponentsInChildren(result);
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => go.GetComponentsInChildren(type, includeInactive);
+        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
+        public T GetComponentInParent<T>(bool includeInactive) => go.GetComponentInParent<T>(includeInactive);
+        public Component GetComponentInParent(Type type, bool includeInactive = false) => go.GetComponentInParent(type, includeInactive);
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
+        public void SendMessage(string methodName) => go.SendMessage(methodName);
+        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
+        public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value);
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, value, options);
+    }
+
+    public class Behaviour : Component
+    {
+        bool isEnabled = true;
+        public bool enabled
+        {
+            get => isEnabled;
+            set { if (isEnabled == value) return; isEnabled = value; if (this is MonoBehaviour mb) mb.Sync(); }
+        }
+        public bool isActiveAndEnabled => isEnabled && go != null && go.activeInHierarchy;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken, live, started;
+        internal void ResetLife() { awoken = live = started = false; }
+
+        // Brings Awake/OnEnable/OnDisable in line with the object's active state and enabled flag.
+        internal void Sync()
+        {
+            if (isDestroyed || go == null || go.isAsset) return;
+            if (go.activeInHierarchy && !awoken)
+            {
+                awoken = true;
+                Host.CallMessage(this, "Awake");
+                if (isDestroyed) return;
+            }
+            bool want = go.activeInHierarchy && enabled && awoken;
+            if (want && !live)
+            {
+                live = true;
+                Host.CallMessage(this, "OnEnable");
+                if (!started) Host.pendingStarts.Add(this);
+            }
+            else if (!want && live)
+            {
+                live = false;
+                Host.CallMessage(this, "OnDisable");
+            }
+            if (!go.activeInHierarchy) Host.StopCoroutines(this, null);
+        }
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null) throw new NullReferenceException("routine is null");
+            if (go == null || !go.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            return Host.StartRoutine(this, routine);
+        }
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(Host.CallMessage(this, methodName) as IEnumerator);
+        public void StopCoroutine(Coroutine routine) { if (routine != null) Host.StopRoutine(routine); }
+        public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, routine);
+        public void StopAllCoroutines() => Host.StopCoroutines(this, null);
+
+        public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, due = Time.timeAsDouble + time, repeat = -1 });
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, due = Time.timeAsDouble + time, repeat = repeatRate });
+        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == this);
+        public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
+        public bool IsInvoking() => Host.invokes.Any(i => i.owner == this);
+        public bool IsInvoking(string methodName) => Host.invokes.Any(i => i.owner == this && i.method == methodName);
+
+        public static void print(object message) => Debug.Log(message);
+    }
+}
