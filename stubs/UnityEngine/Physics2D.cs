@@ -308,7 +308,18 @@ namespace UnityEngine
         /// <summary>Pairs in contact after the last step; the value is true for a trigger contact.</summary>
         static Dictionary<Pair, bool> contacts = new Dictionary<Pair, bool>();
 
-        internal static void ResetState() { contacts.Clear(); }
+        /// <summary>Per layer, the layers its colliders make no contacts with (queries still see them).</summary>
+        static readonly int[] ignored = new int[32];
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) { ignored[layer1] |= 1 << layer2; ignored[layer2] |= 1 << layer1; }
+            else { ignored[layer1] &= ~(1 << layer2); ignored[layer2] &= ~(1 << layer1); }
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (ignored[layer1] & (1 << layer2)) != 0; }
+
+        internal static void ResetState() { contacts.Clear(); Array.Clear(ignored, 0, ignored.Length); }
 
         static bool IsAncestor(Transform a, Transform b)
         {
@@ -358,7 +369,7 @@ namespace UnityEngine
                     int j = order[oj];
                     Collider2D a = cols[i], b = cols[j];
                     Rigidbody2D ra = bodies[i], rbb = bodies[j];
-                    if (a.gameObject == b.gameObject || (ra != null && ra == rbb))
+                    if (a.gameObject == b.gameObject || (ra != null && ra == rbb) || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer))
                         continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (ra == null && rbb == null && (!trigger || IsAncestor(a.transform, b.transform) || IsAncestor(b.transform, a.transform)))
