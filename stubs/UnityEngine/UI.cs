@@ -241,8 +241,8 @@ namespace UnityEngine.UI
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         bool dragging;
 
-        RectTransform View { get { return viewport != null ? viewport : (RectTransform)transform; } }
-        Vector2 Hidden { get { return content.rect.size - View.rect.size; } }
+        RectTransform View { get { return viewport != null ? viewport : transform as RectTransform; } }
+        Vector2 Hidden { get { return content.rect.size - (View != null ? View.rect.size : Vector2.zero); } }
 
         public Vector2 normalizedPosition
         {
