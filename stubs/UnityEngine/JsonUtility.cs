@@ -19,7 +19,7 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(json)) return null;
             if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            var o = Activator.CreateInstance(type, true);
+            var o = New(type);
             Fill(o, (JsonObject)JsonNode.Parse(json));
             return o;
         }
@@ -35,7 +35,7 @@ namespace UnityEngine
                 var chain = new List<Type>();
                 for (var k = t; k != null && k != typeof(object) && k != typeof(Object) && k != typeof(MonoBehaviour) && k != typeof(ScriptableObject) && k != typeof(ValueType); k = k.BaseType) chain.Insert(0, k);
                 return fieldCache[t] = chain.SelectMany(k => k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    .Where(f => !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f.FieldType)).ToArray();
+                    .Where(f => !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f.FieldType)).ToArray();
             }
         }
         static bool Plain(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal);
@@ -72,7 +72,7 @@ namespace UnityEngine
                 if (v != null) foreach (var x in (IEnumerable)v) a.Add(WriteValue(x, e));
                 return a;
             }
-            return Write(v ?? Activator.CreateInstance(t, true));
+            return Write(v ?? New(t));
         }
 
         /// <summary>Sets target's serialized fields from node; keys missing in node leave fields as they are.</summary>
@@ -103,10 +103,13 @@ namespace UnityEngine
                 foreach (var x in items) l.Add(x);
                 return l;
             }
-            var o = current ?? Activator.CreateInstance(t, true);
+            var o = current ?? New(t);
             if (n is JsonObject jo) Fill(o, jo);
             return o;
         }
+        // As Unity: the parameterless constructor when there is one, else a blank instance.
+        static object New(Type t) => t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+            ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
         static double Number(JsonNode n) => n.GetValueKind() == JsonValueKind.String ? double.Parse(n.GetValue<string>(), System.Globalization.CultureInfo.InvariantCulture) : n.GetValue<double>();
     }
 }

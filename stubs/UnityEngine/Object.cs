@@ -187,7 +187,7 @@ namespace UnityEngine
                 if (!includeInactive && !go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) r.Add(go);
                 foreach (var c in go.components)
-                    if (type.IsInstanceOfType(c) && (includeInactive || !(c is Behaviour b) || b.enabled)) r.Add(c);
+                    if (type.IsInstanceOfType(c)) r.Add(c);
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(Object))
                 foreach (var a in Host.assets) if (type.IsInstanceOfType(a) && Alive(a) && !r.Contains(a)) r.Add(a);
