@@ -30,7 +30,8 @@ public class NewInGameUIManager : MonoBehaviour
     [SerializeField] float damagedEffectTime = 0.2f;
     private const int clearCountForBoss = 100;
 
-    [HideInInspector] public int firstStartStageIndex;
+    private int firstStage;
+    private int currentWave;
     private double maxHp;
     private Coroutine startAnimCor;
     private Coroutine damagedCor;
@@ -47,8 +48,21 @@ public class NewInGameUIManager : MonoBehaviour
     {
         set
         {
-            int waveCount = PlayerDataSaveManager.Instance.stageData.GetStageCount() - firstStartStageIndex;
-            waveText.text = string.Format(ConstValue.waveFormat, Mathf.Max(value - firstStartStageIndex, 0) + 1, waveCount);
+            currentWave = value;
+            int waveCount = PlayerDataSaveManager.Instance.stageData.GetStageCount() - firstStage;
+            waveText.text = string.Format(ConstValue.waveFormat, Mathf.Max(currentWave - firstStage, 0) + 1, waveCount);
+        }
+    }
+
+    /// <summary>
+    /// The spawn manager sets it at the round's start, after its reset has shown the wave, so the wave is redrawn.
+    /// </summary>
+    public int firstStartStageIndex
+    {
+        set
+        {
+            firstStage = value;
+            CurrentWave = currentWave;
         }
     }
 
