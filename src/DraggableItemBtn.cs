@@ -28,7 +28,8 @@ public class DraggableItemBtn : MonoBehaviour, IPointerDownHandler
     public void SetData(DataWeaponItem data)
     {
         this.data = data;
-        name = data.itemName;
+        // Named apart from the equipped item, which carries the bare item name.
+        name = data.itemName + "Btn";
         UpdateContent();
     }
 
