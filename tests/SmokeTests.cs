@@ -1,0 +1,10 @@
+using Xunit;
+
+public class SmokeTests : Play
+{
+    [Fact]
+    public void LobbyLoads()
+    {
+        Assert.True(PlayerDataSaveManager.Instance.IsLoadAll);
+    }
+}
