@@ -123,11 +123,11 @@ namespace UnityEngine
         bool playing, paused;
         internal override void OnCloned() { Played = new List<AudioClip>(); playing = paused = false; }
         public bool isPlaying => playing && !paused;
-        public void Play() { playing = true; paused = false; Played.Add(clip); }
+        public void Play() { if (clip == null) return; playing = true; paused = false; Played.Add(clip); }
         public void Play(ulong delay) => Play();
         public void PlayDelayed(float delay) => Play();
-        public void PlayOneShot(AudioClip clip) => Played.Add(clip);
-        public void PlayOneShot(AudioClip clip, float volumeScale) => Played.Add(clip);
+        public void PlayOneShot(AudioClip clip) { if (clip != null) Played.Add(clip); }
+        public void PlayOneShot(AudioClip clip, float volumeScale) => PlayOneShot(clip);
         public void Stop() { playing = paused = false; }
         public void Pause() { if (playing) paused = true; }
         public void UnPause() { paused = false; }
