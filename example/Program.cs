@@ -33,7 +33,7 @@ public static class Program
             }
             catch (Exception e)
             {
-                Console.WriteLine("error: " + e);
+                Console.WriteLine("error: " + e.Message);
             }
         }
     }
@@ -70,8 +70,6 @@ public static class Program
                 return "time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture);
             case "print":
                 return Describe(Named(a[1]));
-            case "dbg":
-                return string.Join("; ", TankManager.Instance.TankSlotList.Select(s => s == null ? "nullslot" : s.name + " item=" + (s.item is null ? "none" : (s.item ? "alive" : "destroyed") + " data=" + (s.item.GetItemData() == null ? "null" : "ok"))));
             case "state":
                 return State();
             case "buttons":
