@@ -23,6 +23,7 @@ public abstract class Play : IDisposable
     {
         Host.Reset();
         PlayGamesPlatform.Reset();
+        AlsaVo.CommonError.Reset();
         JoystickController.vector = Vector2.zero;
         JoystickController.moveSpeed = 0;
         GameScene.Build();
