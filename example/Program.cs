@@ -49,7 +49,8 @@ public static class Program
                 Host.Step();
                 return "tapped " + a[1];
             case "drag":
-                return Drag(Named(a[1]), int.Parse(a[2]));
+                // A weapon's name may hold spaces: the slot index is the last word.
+                return Drag(Named(string.Join(" ", a[1..^1])), int.Parse(a[^1]));
             case "joystick":
                 GameObject stick = Named("Joystick");
                 Vector2 basePos = stick.GetComponent<JoystickController>().baseTrs.position;
@@ -69,7 +70,7 @@ public static class Program
                 Host.RunSeconds(Float(a[1]));
                 return "time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture);
             case "print":
-                return Describe(Named(a[1]));
+                return Describe(Named(line.Substring(6).Trim()));
             case "state":
                 return State();
             case "buttons":
