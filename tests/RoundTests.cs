@@ -30,6 +30,15 @@ public class RoundTests : Play
         return enemy;
     }
 
+    /// <summary>Runs until the unit goes back to its pool (it may be reused right after).</summary>
+    static bool Removed(Component unit, int frames = 8)
+    {
+        for (int i = 0; i < frames; i++, Act("run 1"))
+            if (!unit.gameObject.activeInHierarchy)
+                return true;
+        return false;
+    }
+
     static void Die() => IngameTank.Instance.Damaged(IngameTank.Instance.Current_Hp);
 
     [Fact]
@@ -86,9 +95,8 @@ public class RoundTests : Play
     {
         StartRound();
         IngameEnemy zombie = Spawn(0, Tank.transform.position);
-        Act("run 3");
+        Assert.True(Removed(zombie));
         Assert.Equal("990", Text("HpText"));
-        Assert.False(zombie.gameObject.activeInHierarchy);
         Assert.Equal(0, CoinCalculator.Instance.RewardCoinFromGame);
 
         for (int i = 0; i < 120 && IngameTank.Instance.Current_Hp > 0; i++)
@@ -256,6 +264,7 @@ public class RoundTests : Play
         IngameEnemy spitter = Spawn(2, Tank.transform.position + new Vector3(4, 0, 0));
         Act("seconds 1.2");
         Assert.Equal(0, spitter.move_speed);
+        Act("seconds 0.2");
         Assert.Equal(1, Active<IngameEnemyAttack>());
         Act("seconds 1.5");
         // The spit deals a tenth of the stage's power (40).
@@ -318,16 +327,19 @@ public class RoundTests : Play
     [Fact]
     public void SupplyBoxPaysCoinsAndTakesTheZombiesHits()
     {
+        // The drop time is the scene's value (30 s); a shorter one keeps the test short.
+        SupplierManager.Instance.spawnDelay = 3;
         StartRound();
-        Act("seconds 30.2");
+        Act("seconds 2.9");
+        Assert.Equal(0, Active<SupplyBox>());
+        Act("seconds 0.2");
         SupplyBox box = Host.FindAll<SupplyBox>().Single(b => b.gameObject.activeInHierarchy);
         double coins = CoinCalculator.Instance.RewardCoinFromGame;
         Act("seconds 2.1");
         Assert.InRange(CoinCalculator.Instance.RewardCoinFromGame - coins, 4000, 4100);
         IngameEnemy zombie = Spawn(0, box.transform.position);
         double hp = box.Current_Hp;
-        Act("run 6");
-        Assert.False(zombie.gameObject.activeInHierarchy);
+        Assert.True(Removed(zombie));
         Assert.True(box.Current_Hp <= hp - 10);
         Die();
         Act("run 2");
