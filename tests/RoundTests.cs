@@ -220,7 +220,9 @@ public class RoundTests : Play
         Act("seconds 1.5");
         Assert.Equal(EBossState.Mad, boss.BossState);
         Assert.Equal(ConstValue.bossMadStateMsg, Text("LastBossStatusText"));
+        // Mad, a pattern starts every 2 s.
         Act("seconds 6");
+        Assert.Same(boss, Spawner.CurrentBoss);
     }
 
     [Fact]
