@@ -1,7 +1,8 @@
 /*
- * The start: builds the scene (GameScene), then reads one host act per line from standard input
- * and drives the frame loop. The acts are a player's taps, drags and joystick moves, delivered to
- * the game's own handlers; what they show comes from the game's Text objects and its save.
+ * The start: builds the scene (GameScene; with the argument "hellspital", the late stage set's
+ * scene), then reads one host act per line from standard input and drives the frame loop. The
+ * acts are a player's taps, drags and joystick moves, delivered to the game's own handlers; what
+ * they show comes from the game's Text objects and its save.
  */
 using System;
 using System.Globalization;
@@ -14,9 +15,9 @@ public static class Program
 {
     const string Help = "commands: tap <button> | drag <weapon button> <slot index> | joystick <x> <y> | release | run <frames> | seconds <s> | print <name> | state | buttons | quit";
 
-    public static void Main()
+    public static void Main(string[] args)
     {
-        GameScene.Build();
+        GameScene.Build(args.Length > 0 && args[0] == "hellspital");
         Console.WriteLine("Lobby ready. " + Help);
         string line;
         while ((line = Console.ReadLine()) != null)

@@ -1,7 +1,7 @@
 /*
  * Starts the game for a test the way the start does: a fresh data folder, a reset host and sign-in,
- * then the scene built from the game's classes. Restart keeps the save, as a player reopening the
- * game. A test fails on any exception the game's callbacks threw.
+ * then the scene built from the game's classes (or the late stage set's). Restart keeps the save,
+ * as a player reopening the game. A test fails on any exception the game's callbacks threw.
  */
 using System;
 using System.IO;
@@ -19,14 +19,14 @@ public abstract class Play : IDisposable
         Restart();
     }
 
-    protected static void Restart()
+    protected static void Restart(bool hellspital = false)
     {
         Host.Reset();
         PlayGamesPlatform.Reset();
         AlsaVo.CommonError.Reset();
         JoystickController.vector = Vector2.zero;
         JoystickController.moveSpeed = 0;
-        GameScene.Build();
+        GameScene.Build(hellspital);
     }
 
     /// <summary>One typed host act, as in the start.</summary>

@@ -178,7 +178,10 @@ public class RoundTests : Play
     public void HundredKillsBringTheBossWhoseKillAdvancesTheStage()
     {
         StartRound();
+        // Stage 9's boss is an ordinary one: the normal set's last boss stands at its end (59).
+        Spawner.CurrentStageIndex = 9;
         Spawner.CurrentDestroyNumber = 99;
+        Spawn(0, Tank.transform.position + new Vector3(4, 4, 0)).Damaged(double.MaxValue);
         for (int i = 0; i < 500 && Spawner.CurrentBoss == null; i++)
             Act("run 1");
         IngameBoss boss = Spawner.CurrentBoss;
@@ -186,13 +189,13 @@ public class RoundTests : Play
         Assert.True(Host.Find("BossText").activeInHierarchy);
         Assert.True(Host.Find("WarningBackTOP").activeInHierarchy);
         Assert.True(Active<ArrowWarning>() > 0);
-        Assert.StartsWith(StringNumber.ToStringInt(1000), Text("EnemyText"));
+        Assert.StartsWith(StringNumber.ToStringInt(5500), Text("EnemyText"));
 
         double score = ScoreCalculator.Instance.CurrentScore;
-        boss.Damaged(1000);
-        Assert.Equal(score + 200, ScoreCalculator.Instance.CurrentScore);
-        Assert.Equal(1, Spawner.CurrentStageIndex);
-        Assert.Equal("WAVE : 2 / 70", Text("WaveText"));
+        boss.Damaged(5500);
+        Assert.Equal(score + 380, ScoreCalculator.Instance.CurrentScore);
+        Assert.Equal(10, Spawner.CurrentStageIndex);
+        Assert.Equal("WAVE : 11 / 70", Text("WaveText"));
         Act("run 6");
         Assert.Null(Spawner.CurrentBoss);
         Assert.Equal(0, Spawner.CurrentDestroyNumber);
@@ -200,12 +203,14 @@ public class RoundTests : Play
     }
 
     [Theory]
-    [InlineData(9, typeof(LastBoss0))]
-    [InlineData(19, typeof(LastBoss1))]
+    [InlineData(60, typeof(LastBoss0))]
+    [InlineData(61, typeof(LastBoss1))]
     [InlineData(59, typeof(LastBoss3))]
     [InlineData(62, typeof(LastBoss2))]
     public void LastBossesRunTheirPatternsAndGrowMad(int stage, System.Type type)
     {
+        // A tank of a late level, as a player who reaches these stages has, lives through the test.
+        PlayerDataSaveManager.Instance.PlayerData.tankDatas[0].currentLevel = 40;
         StartRound();
         Spawner.CurrentStageIndex = stage;
         Spawner.CurrentDestroyNumber = 100;
@@ -229,16 +234,72 @@ public class RoundTests : Play
     public void KillingALastBossClearsThePlanetAndEndsTheRound()
     {
         StartRound();
-        Spawner.CurrentStageIndex = 9;
+        Spawner.CurrentStageIndex = 59;
         Spawner.CurrentDestroyNumber = 100;
         Act("run 2");
         Spawner.CurrentBoss.Damaged(double.MaxValue);
         Act("run 6");
         Assert.Equal(1, Tank.BestPlanetIndex);
         Assert.True(Host.Find("GameOverPanel").activeInHierarchy);
-        // The boss kill moved on to stage 10 before the round ended.
-        Assert.Equal(10, ScoreCalculator.Instance.BestStageIndex);
+        // The boss kill moved on to stage 60 before the round ended.
+        Assert.Equal(60, ScoreCalculator.Instance.BestStageIndex);
         Assert.Equal(0, Spawner.CurrentStageIndex);
+    }
+
+    [Fact]
+    public void HellspitalSetStartsAtStageSixtyAndOnlyItsLastBossEndsIt()
+    {
+        Restart(hellspital: true);
+        StartRound();
+        Assert.Equal(60, Spawner.CurrentStageIndex);
+        Assert.Equal("WAVE : 1 / 10", Text("WaveText"));
+        Act("seconds 3");
+        Assert.True(Spawner.ingameEnemies.Count > 10);
+        Spawner.CurrentDestroyNumber = 100;
+        Act("run 2");
+        Assert.IsType<LastBoss0>(Spawner.CurrentBoss);
+        Spawner.CurrentBoss.Damaged(double.MaxValue);
+        Act("run 6");
+        Assert.Equal(61, Spawner.CurrentStageIndex);
+        Assert.True(Tank.isOnGame);
+
+        Spawner.CurrentStageIndex = 69;
+        Spawner.CurrentDestroyNumber = 100;
+        Act("run 2");
+        Assert.IsType<LastBoss3>(Spawner.CurrentBoss).Damaged(double.MaxValue);
+        Act("run 6");
+        Assert.Equal(1, Tank.BestPlanetIndex);
+        Assert.True(Host.Find("GameOverPanel").activeInHierarchy);
+    }
+
+    [Fact]
+    public void LastBossShotsFlyIntoTheTankAndTheLaserReachesIt()
+    {
+        StartRound();
+        Vector3 at = Tank.transform.position;
+        var bullet = ObjectPoolManager.Instance.GetIngameEnemyAttack(2).GetComponent<ZombieBullet>();
+        bullet.SetPos(at + new Vector3(2, 0, 0));
+        bullet.SetShootDir(Vector3.left);
+        bullet.Init(0);
+        var spit = ObjectPoolManager.Instance.GetIngameEnemyAttack(4).GetComponent<BossSpit>();
+        spit.transform.position = at + new Vector3(-2, 0, 0);
+        spit.Init(0);
+        Assert.True(Removed(bullet, 50) && Removed(spit, 50));
+        Assert.True(IngameTank.Instance.Current_Hp < Tank.TankMaxHp);
+
+        // LastBoss3 stops 1.5 units from the tank, facing it, and fires its laser.
+        Spawner.CurrentStageIndex = 59;
+        Spawner.CurrentDestroyNumber = 100;
+        Act("run 2");
+        IngameBoss boss = Spawner.CurrentBoss;
+        boss.transform.position = Tank.transform.position + new Vector3(0, 1.5f, 0);
+        boss.transform.up = Vector3.down;
+        typeof(LastBoss3).GetMethod("PatternAttackByIndex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(boss, new object[] { 0 });
+        Collider2D laser = boss.transform.Find("animationHelpers4/layser").GetComponent<Collider2D>();
+        Assert.True(laser.enabled);
+        Act("run 2");
+        // A hit turns the laser's collider off for a second.
+        Assert.False(laser.enabled);
     }
 
     [Fact]
@@ -343,6 +404,9 @@ public class RoundTests : Play
         double hp = box.Current_Hp;
         Assert.True(Removed(zombie));
         Assert.True(box.Current_Hp <= hp - 10);
+        // The next crate lands on the same point beside this one; crates don't touch each other.
+        Act("seconds 0.8");
+        Assert.Equal(2, Active<SupplyBox>());
         Die();
         Act("run 2");
         Assert.Equal(0, Active<SupplyBox>());
