@@ -6,8 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -114,24 +112,11 @@ namespace UnityEngine
             return r.ToArray();
         }
 
-        public void SendMessage(string methodName) => Host.Send(this, methodName);
-        public void SendMessage(string methodName, object value) => Host.Send(this, methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => Host.Send(this, methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => Host.Send(this, methodName);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var t in Collect(typeof(Transform), false, false).Cast<Transform>().ToArray())
-                if (value == null) Host.Send(t.go, methodName); else Host.Send(t.go, methodName, value);
-        }
-
         public static GameObject Find(string name)
         {
             if (name.Contains('/')) return Host.Find(name) is GameObject g && g.activeInHierarchy ? g : null;
             return Host.AllSceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => Host.AllSceneObjects().FirstOrDefault(g => g.tagName == tag && g.activeInHierarchy);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Host.AllSceneObjects().Where(g => g.tagName == tag && g.activeInHierarchy).ToArray();
     }
 
     public class Component : Object
@@ -163,10 +148,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>(bool includeInactive) => go.GetComponentInParent<T>(includeInactive);
         public Component GetComponentInParent(Type type, bool includeInactive = false) => go.GetComponentInParent(type, includeInactive);
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName) => go.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -225,12 +206,7 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, routine);
         public void StopAllCoroutines() => Host.StopCoroutines(this, null);
 
-        public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, due = Time.timeAsDouble + time, repeat = -1 });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, due = Time.timeAsDouble + time, repeat = repeatRate });
-        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking() => Host.invokes.Any(i => i.owner == this);
-        public bool IsInvoking(string methodName) => Host.invokes.Any(i => i.owner == this && i.method == methodName);
+        public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, due = Time.timeAsDouble + time });
 
         public static void print(object message) => Debug.Log(message);
     }

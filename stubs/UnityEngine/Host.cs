@@ -16,15 +16,8 @@ namespace UnityEngine
         public static float deltaTime => FrameStep * scale;
         public static float fixedDeltaTime => FrameStep * scale;
         public static float unscaledDeltaTime => FrameStep;
-        public static float fixedUnscaledDeltaTime => FrameStep;
-        public static float smoothDeltaTime => deltaTime;
         public static float time => (float)scaled;
         public static double timeAsDouble => scaled;
-        public static float fixedTime => (float)scaled;
-        public static float timeSinceLevelLoad => (float)scaled;
-        public static float unscaledTime => (float)unscaled;
-        public static double unscaledTimeAsDouble => unscaled;
-        public static float realtimeSinceStartup => (float)unscaled;
         public static double realtimeSinceStartupAsDouble => unscaled;
         public static int frameCount { get; internal set; }
         internal static void Advance() { scaled += deltaTime; unscaled += FrameStep; frameCount++; }
@@ -41,15 +34,13 @@ namespace UnityEngine
         internal static readonly List<(Object obj, double due)> pendingDestroys = new List<(Object, double)>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
-        internal class Invocation { public MonoBehaviour owner; public string method; public double due; public float repeat; }
+        internal class Invocation { public MonoBehaviour owner; public string method; public double due; }
 
         /// <summary>While true, new GameObjects are prefab assets: outside the scene, no lifecycle calls.</summary>
         public static bool BuildingAssets { get; set; }
         /// <summary>Exceptions thrown by game callbacks and caught (when RethrowExceptions is false).</summary>
         public static List<Exception> Exceptions { get; } = new List<Exception>();
         public static bool RethrowExceptions { get; set; }
-        /// <summary>The scene's root objects in order.</summary>
-        public static IReadOnlyList<GameObject> Roots => roots;
 
         /// <summary>One frame: Starts, FixedUpdate, physics, Update, Invokes, coroutines, LateUpdate, end of frame, destroys; then time advances.</summary>
         public static void Step()
@@ -199,7 +190,7 @@ namespace UnityEngine
             {
                 if (!invokes.Contains(i) || Time.timeAsDouble < i.due - 1e-6) continue;
                 if (i.owner.isDestroyed) { invokes.Remove(i); continue; }
-                if (i.repeat > 0) i.due += i.repeat; else invokes.Remove(i);
+                invokes.Remove(i);
                 CallMessage(i.owner, i.method);
             }
         }

@@ -16,9 +16,6 @@ namespace UnityEngine
         const float DragThreshold = 10f;
         static PointerEventData pointer;
 
-        /// <summary>The press in progress, null when the pointer is up.</summary>
-        public static PointerEventData CurrentPointer { get { return pointer; } }
-
         /// <summary>A tap: press and release on go at its position.</summary>
         public static void Click(GameObject go)
         {

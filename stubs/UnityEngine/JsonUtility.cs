@@ -23,7 +23,6 @@ namespace UnityEngine
             Fill(o, (JsonObject)JsonNode.Parse(json));
             return o;
         }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) => Fill(objectToOverwrite, (JsonObject)JsonNode.Parse(json));
 
         // Unity's serialized fields: public or [SerializeField], not static/const/readonly/[NonSerialized]; base class fields first.
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();

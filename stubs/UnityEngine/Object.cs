@@ -7,15 +7,12 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
-
     public class Object
     {
         static int lastId;
         int instanceId = ++lastId;
         string objectName = "";
         internal bool isDestroyed;
-        public HideFlags hideFlags;
 
         public virtual string name { get => objectName; set => objectName = value; }
         public int GetInstanceID() => instanceId;

@@ -10,20 +10,15 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
-        public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
         public Vector2 velocity;
         public float gravityScale = 1f;
         public bool simulated = true;
-        internal Vector2? movePosition;
 
         public Vector2 position
         {
             get { return transform.position; }
             set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
         }
-
-        /// <summary>Moves the body to the position during the next physics step.</summary>
-        public void MovePosition(Vector2 position) { movePosition = position; }
     }
 
     public class Collider2D : Behaviour
@@ -44,8 +39,6 @@ namespace UnityEngine
                 return null;
             }
         }
-
-        public bool OverlapPoint(Vector2 point) { return Shape().Contains(point); }
 
         internal virtual Shape2D Shape() { return default(Shape2D); }
 
@@ -70,12 +63,6 @@ namespace UnityEngine
     {
         public Vector2 size = Vector2.one;
         internal override Shape2D Shape() { return Box(size, -1); }
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal override Shape2D Shape() { return Box(Vector2.zero, radius); }
     }
 
     /// <summary>World-space shape: a circle (c, r) or a box (centre c, half extents h along axes ax and its normal).</summary>
@@ -172,7 +159,6 @@ namespace UnityEngine
         public float distance { get; internal set; }
         public float fraction { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
@@ -180,8 +166,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
-        public Rigidbody2D otherRigidbody { get { return otherCollider.attachedRigidbody; } }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
         public Vector2 relativeVelocity { get; internal set; }
@@ -220,22 +204,10 @@ namespace UnityEngine
             return new Shape2D { c = point, h = size * 0.5f, ax = new Vector2(Mathf.Cos(a), Mathf.Sin(a)), r = radius, circle = radius >= 0 };
         }
 
-        static Collider2D[] Overlap(Shape2D q, int layerMask)
-        {
-            return Colliders(layerMask).FindAll(c => c.Shape().Overlaps(q)).ToArray();
-        }
-
-        static Collider2D First(Collider2D[] all) { return all.Length > 0 ? all[0] : null; }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) { return First(OverlapPointAll(point, layerMask)); }
         public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers)
         {
             return Colliders(layerMask).FindAll(c => c.Shape().Contains(point)).ToArray();
         }
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) { return First(OverlapCircleAll(point, radius, layerMask)); }
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) { return Overlap(Query(point, Vector2.zero, 0, radius), layerMask); }
-        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) { return First(OverlapBoxAll(point, size, angle, layerMask)); }
-        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) { return Overlap(Query(point, size, angle, -1), layerMask); }
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
@@ -265,11 +237,6 @@ namespace UnityEngine
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             return Cast(Query(origin, size, angle, -1), Mathf.Min(size.x, size.y), direction, distance, layerMask);
-        }
-
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Cast(Query(origin, Vector2.zero, 0, radius), radius * 2, direction, distance, layerMask);
         }
 
         /// <summary>
@@ -342,12 +309,7 @@ namespace UnityEngine
                     continue;
                 if (rb.bodyType == RigidbodyType2D.Dynamic)
                     rb.velocity += gravity * rb.gravityScale * step;
-                if (rb.movePosition.HasValue)
-                {
-                    rb.position = rb.movePosition.Value;
-                    rb.movePosition = null;
-                }
-                else if (rb.velocity != Vector2.zero)
+                if (rb.velocity != Vector2.zero)
                     rb.position += rb.velocity * step;
             }
 

@@ -9,7 +9,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     /// <summary>
     /// Listeners called in the order added; Invoke calls those present when it starts. They are kept
@@ -21,8 +20,6 @@ namespace UnityEngine.Events
         protected List<TAction> calls { get { return table.GetValue(this, k => new List<TAction>()); } }
         public void AddListener(TAction call) { calls.Add(call); }
         public void RemoveListener(TAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
     }
 
     [Serializable]
@@ -36,35 +33,15 @@ namespace UnityEngine.Events
     {
         public void Invoke(T0 arg0) { foreach (var c in calls.ToArray()) c(arg0); }
     }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase<UnityAction<T0, T1>>
-    {
-        public void Invoke(T0 arg0, T1 arg1) { foreach (var c in calls.ToArray()) c(arg0, arg1); }
-    }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public abstract class AbstractEventData
-    {
-        protected bool m_Used;
-        public virtual bool used { get { return m_Used; } }
-        public virtual void Use() { m_Used = true; }
-        public virtual void Reset() { m_Used = false; }
-    }
-
-    public class BaseEventData : AbstractEventData
-    {
-        public BaseEventData(EventSystem eventSystem) { }
-        public GameObject selectedObject { get; set; }
-    }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
         public enum InputButton { Left = 0, Right = 1, Middle = 2 }
 
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) { }
 
         public int pointerId { get; set; }
         public Vector2 position { get; set; }
@@ -73,7 +50,6 @@ namespace UnityEngine.EventSystems
         public Vector2 scrollDelta { get; set; }
         public InputButton button { get; set; }
         public int clickCount { get; set; }
-        public float clickTime { get; set; }
         public bool dragging { get; set; }
         public bool eligibleForClick { get; set; }
         public bool useDragThreshold { get; set; }
@@ -83,13 +59,11 @@ namespace UnityEngine.EventSystems
         public GameObject lastPress { get; set; }
         public GameObject pointerDrag { get; set; }
         public List<GameObject> hovered = new List<GameObject>();
-        public bool IsPointerMoving() { return delta.sqrMagnitude > 0; }
     }
 
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
-        public int pixelDragThreshold = 10;
     }
 
     public abstract class UIBehaviour : MonoBehaviour
@@ -121,8 +95,6 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public int sortingOrder;
-        public bool overrideSorting;
-        public float scaleFactor = 1f;
     }
 
     public class CanvasGroup : Behaviour
@@ -156,43 +128,28 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected Color m_Color = Color.white;
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public bool raycastTarget = true;
         public virtual Material material { get; set; }
         public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        public bool maskable = true;
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] protected string m_Text = "";
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public int fontSize = 14;
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-
         public Sprite sprite;
-        public Type type;
-        public FillMethod fillMethod = FillMethod.Radial360;
-        public bool preserveAspect;
         float m_FillAmount = 1f;
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
-        public void SetNativeSize() { }
     }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
         [SerializeField] bool m_Interactable = true;
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public Graphic targetGraphic;
         protected bool isPointerInside, isPointerDown;
 
         /// <summary>Interactable itself and allowed by the CanvasGroups above it.</summary>
@@ -235,7 +192,6 @@ namespace UnityEngine.UI
         public RectTransform viewport;
         public bool horizontal = true;
         public bool vertical = true;
-        public bool inertia = true;
         public float scrollSensitivity = 1f;
         public Vector2 velocity;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
@@ -269,8 +225,6 @@ namespace UnityEngine.UI
             content.anchoredPosition = pos;
             onValueChanged.Invoke(normalizedPosition);
         }
-
-        public virtual void StopMovement() { velocity = Vector2.zero; }
 
         public virtual void OnInitializePotentialDrag(PointerEventData eventData) { velocity = Vector2.zero; }
 
