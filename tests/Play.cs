@@ -16,6 +16,7 @@ public abstract class Play : IDisposable
     protected Play()
     {
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid()));
+        AlsaVo.User.language = "English"; // the texts the tests expect, whatever the machine's language
         Restart();
     }
 

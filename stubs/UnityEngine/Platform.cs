@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (host, not rebuilt): Application, PlayerPrefs, Input, Screen, Debug, LayerMask and platform enums.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text.Json.Nodes;
 
@@ -20,7 +21,8 @@ namespace UnityEngine
         static string dataFolder;
         /// <summary>Save folder: env GAME_DATA_PATH, else "savedata" beside the program (read again after Host.Reset).</summary>
         public static string persistentDataPath => dataFolder ??= Environment.GetEnvironmentVariable("GAME_DATA_PATH") is string s && s != "" ? s : Path.Combine(AppContext.BaseDirectory, "savedata");
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        /// <summary>The device's language: the current UI culture's, English when it is none of SystemLanguage's.</summary>
+        public static SystemLanguage systemLanguage { get; set; } = DeviceLanguage();
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string version { get; set; } = "1.0";
         public static int targetFrameRate { get; set; } = -1;
@@ -28,6 +30,24 @@ namespace UnityEngine
         public static List<string> OpenedUrls { get; } = new List<string>();
         public static void OpenURL(string url) { OpenedUrls.Add(url); Console.WriteLine("[OpenURL] " + url); }
         internal static void Reset() { dataFolder = null; OpenedUrls.Clear(); targetFrameRate = -1; }
+
+        // ISO 639-1 codes of SystemLanguage's values in their order, Afrikaans to Vietnamese.
+        const string languageCodes = "af ar eu be bg ca zh cs da nl en et fo fi fr de el he hu is id it ja ko lv lt nb pl pt ro ru sh sk sl es sv th tr uk vi";
+
+        static SystemLanguage DeviceLanguage()
+        {
+            string code = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+            // The invariant culture (invariant globalization, or the C locale): the locale as .NET reads it on Linux.
+            if (CultureInfo.CurrentUICulture.Name == "")
+                foreach (string variable in new[] { "LC_ALL", "LC_MESSAGES", "LANG" })
+                    if (Environment.GetEnvironmentVariable(variable) is string locale && locale != "")
+                    {
+                        code = locale.Split('_', '.', '@')[0].ToLowerInvariant();
+                        break;
+                    }
+            int index = Array.IndexOf(languageCodes.Split(' '), code);
+            return index >= 0 ? (SystemLanguage)index : SystemLanguage.English;
+        }
     }
 
     public static class PlayerPrefs
