@@ -12,7 +12,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    const string Help = "commands: tap <button> | drag <weapon button> <slot index> | joystick <x> <y> | release | run <frames> | seconds <s> | print <name> | state | buttons | quit";
+    const string Help = "commands: tap <button or Object/Child> | drag <weapon button> <slot index> | joystick <x> <y> | release | run <frames> | seconds <s> | print <name> | state | buttons | quit";
 
     public static void Main()
     {
@@ -45,9 +45,11 @@ public static class Program
         switch (a[0])
         {
             case "tap":
-                Host.Click(Named(a[1]));
+                // A name may hold spaces or be an "Object/Child" path.
+                string name = line.Substring(4).Trim();
+                Host.Click(Named(name));
                 Host.Step();
-                return "tapped " + a[1];
+                return "tapped " + name;
             case "drag":
                 // A weapon's name may hold spaces: the slot index is the last word.
                 return Drag(Named(string.Join(" ", a[1..^1])), int.Parse(a[^1]));

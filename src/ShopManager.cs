@@ -1,6 +1,7 @@
 /*
  * Opens and closes the shop panel. IsShopActive shows or hides shopPanel and reports whether it is
- * shown; UpdateAlertInBtnUI refreshes the alert sign on the main screen's shop button.
+ * shown; opening it refreshes the item rows of shopList. UpdateAlertInBtnUI refreshes the alert sign
+ * on the main screen's shop button.
  */
 using UnityEngine;
 
@@ -10,6 +11,7 @@ public class ShopManager : MonoBehaviour
     public static ShopManager Instance => instance;
 
     public GameObject shopPanel;
+    [SerializeField] InfoListGroup shopList;
 
     private void Awake()
     {
@@ -19,7 +21,12 @@ public class ShopManager : MonoBehaviour
     public bool IsShopActive
     {
         get => shopPanel.activeSelf;
-        set => shopPanel.SetActive(value);
+        set
+        {
+            shopPanel.SetActive(value);
+            if (value)
+                shopList.UpdateUI();
+        }
     }
 
     public void UpdateAlertInBtnUI()

@@ -222,4 +222,45 @@ public class LobbyTests : Play
         Assert.True(Tank.isOnGame);
         Assert.Equal(0.1f, MonsterSpawnManager.Instance.EnemyMakeDelay, 4);
     }
+
+    [Fact]
+    public void TheShopBuysUpgradesAndPromotesAndSwitchesTanks()
+    {
+        Act("tap AutoSetBtn");
+        Act("tap BattleBtn");
+        Act("run 2000");
+        Act("tap LuckBtn");
+        Act("run 200");
+        Assert.Equal(700, Tank.Coin);
+        Act("tap ShopBtn");
+        Assert.Equal("owned 0/2, Lv.0, power 6, Buy 300, Upgrade 100, tickets 0/1", Text("Knockback Gun/ValueText"));
+        Act("tap Knockback Gun/BuyBtn");
+        Assert.Equal(400, Tank.Coin);
+        Assert.Equal("Slot1: Knockback Gun", Act("drag Knockback GunBtn 1"));
+        Act("tap Cannon/UpgradeBtn");
+        Assert.Equal(300, Tank.Coin);
+        Assert.Equal("owned 1/3, Lv.1, power 11, Buy 500, Upgrade 125, tickets 0/1", Text("Cannon/ValueText"));
+        Act("tap Cannon/PromoteBtn");
+        Assert.Equal("Not enough promotion tickets.", Text("AlertMsg"));
+        Act("tap AlertOkBtn");
+        Act("tap Heavy/BuyBtn");
+        Assert.Equal("Not enough coins.", Text("AlertMsg"));
+        Act("tap AlertOkBtn");
+
+        Tank.AddCoin(2700);
+        Act("tap Heavy/BuyBtn");
+        Act("tap Heavy/UseBtn");
+        Act("run 1");
+        Assert.Equal(0, Tank.Coin);
+        Assert.Contains("tank Heavy", Act("state"));
+        Assert.Equal("-,-,-,-", Slots);
+        Assert.Equal("Slot1: Cannon", Act("drag CannonBtn 1"));
+
+        Restart();
+        Assert.Contains("tank Heavy", Act("state"));
+        Assert.Equal("-,Cannon,-,-", Slots);
+        Act("tap ShopBtn");
+        Assert.Equal("owned 1/3, Lv.1, power 11, Buy 500, Upgrade 125, tickets 0/1", Text("Cannon/ValueText"));
+        Assert.Equal("owned 1/2, Lv.0, power 6, Buy 600, Upgrade 100, tickets 0/1", Text("Knockback Gun/ValueText"));
+    }
 }
