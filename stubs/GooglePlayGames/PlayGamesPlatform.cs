@@ -1,7 +1,7 @@
 // Stand-in for the Google Play Games sign-in SDK (GooglePlayGames, GooglePlayGames.BasicApi): the
 // local player's sign-in state. IsAuthenticated() is false until the player signs in through
-// Authenticate (called by AlsaVo.User.SyncGooglePlayGame), then true; the host signs out with
-// SignOut(), and Reset() puts the platform back to signed out.
+// Authenticate (called by AlsaVo.User.SyncGooglePlayGame), then true; Reset() puts the platform
+// back to signed out.
 using System;
 
 namespace GooglePlayGames.BasicApi
@@ -9,9 +9,7 @@ namespace GooglePlayGames.BasicApi
     // Result of a sign-in attempt, passed to PlayGamesPlatform.Authenticate's callback.
     public enum SignInStatus
     {
-        Success,
-        InternalError,
-        Canceled
+        Success
     }
 }
 
@@ -36,11 +34,6 @@ namespace GooglePlayGames
         {
             authenticated = true;
             callback?.Invoke(SignInStatus.Success);
-        }
-
-        public void SignOut()
-        {
-            authenticated = false;
         }
 
         public static void Reset()

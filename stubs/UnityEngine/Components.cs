@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (host, not rebuilt): renderers, Animator, AudioSource and Camera; they keep their state for the host to read.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -19,7 +18,6 @@ namespace UnityEngine
         public string sortingLayerName = "Default";
         public int sortingLayerID;
         public Material material = new Material();
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
         internal override void OnCloned() { material = material == null ? null : new Material(material); }
     }
 
@@ -27,16 +25,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public Vector2 size = Vector2.one;
-        public override Bounds bounds
-        {
-            get
-            {
-                if (sprite == null) return new Bounds(transform.position, Vector3.zero);
-                var b = sprite.bounds; var s = transform.lossyScale;
-                return new Bounds(transform.TransformPoint(b.center), Vector3.Scale(b.size, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z))));
-            }
-        }
     }
 
     /// <summary>Records parameters and calls; the host reads Parameters, History and CurrentState.</summary>
@@ -45,27 +33,15 @@ namespace UnityEngine
         public Dictionary<string, object> Parameters = new Dictionary<string, object>();
         public List<string> History = new List<string>();
         public string CurrentState = "";
-        public float speed = 1f;
         internal override void OnCloned() { Parameters = new Dictionary<string, object>(Parameters); History = new List<string>(); }
 
         void Record(string call) => History.Add(call);
         public void SetTrigger(string name) { Parameters[name] = true; Record("SetTrigger " + name); }
-        public void SetTrigger(int id) => SetTrigger("#" + id);
-        public void ResetTrigger(string name) { Parameters[name] = false; Record("ResetTrigger " + name); }
-        public void ResetTrigger(int id) => ResetTrigger("#" + id);
         public void SetBool(string name, bool value) { Parameters[name] = value; Record("SetBool " + name + " " + value); }
-        public void SetBool(int id, bool value) => SetBool("#" + id, value);
-        public void SetInteger(string name, int value) { Parameters[name] = value; Record("SetInteger " + name + " " + value); }
-        public void SetInteger(int id, int value) => SetInteger("#" + id, value);
-        public void SetFloat(string name, float value) { Parameters[name] = value; Record("SetFloat " + name + " " + value); }
-        public void SetFloat(int id, float value) => SetFloat("#" + id, value);
         public void Play(string stateName) => Play(stateName, -1, 0f);
-        public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
         public void Play(string stateName, int layer, float normalizedTime) { CurrentState = stateName; Record("Play " + stateName); }
         public void Play(int stateNameHash) => Play(stateNameHash, -1, 0f);
         public void Play(int stateNameHash, int layer, float normalizedTime = 0f) { if (stateNameHash != 0 || CurrentState == "") CurrentState = "#" + stateNameHash; Record("Play #" + stateNameHash); }
-        public void Rebind() { Parameters.Clear(); CurrentState = ""; Record("Rebind"); }
-        public void Update(float deltaTime) { }
     }
 
     /// <summary>Plays nothing; Played lists every clip started (Play and PlayOneShot).</summary>
@@ -73,13 +49,10 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float time;
         public List<AudioClip> Played = new List<AudioClip>();
         internal override void OnCloned() { Played = new List<AudioClip>(); }
         public void Play() { if (clip == null) return; Played.Add(clip); }
-        public void Play(ulong delay) => Play();
         public void PlayOneShot(AudioClip clip) { if (clip != null) Played.Add(clip); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) => PlayOneShot(clip);
     }
 
     /// <summary>An orthographic camera over the Screen (1080x1920 by default).</summary>
@@ -87,7 +60,6 @@ namespace UnityEngine
     {
         public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float depth;
         public float aspect => (float)Screen.width / Screen.height;
 
         public static Camera main

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (host, not rebuilt): GameObject, Component, Behaviour, MonoBehaviour (lifecycle, coroutines, Invoke).
+// Stand-in for the Unity engine (host, not rebuilt): GameObject, Component, Behaviour, MonoBehaviour (lifecycle, coroutines).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,7 +15,6 @@ namespace UnityEngine
         public int layer;
         string tagName = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
         public GameObject(string name, params Type[] components)
         {
@@ -36,7 +35,6 @@ namespace UnityEngine
             active = copyOf.active; layer = copyOf.layer; tagName = copyOf.tagName;
         }
 
-        public GameObject gameObject => this;
         public Transform transform => transformRef;
         public string tag { get => tagName; set => tagName = value; }
         public bool CompareTag(string tag) => tagName == tag;
@@ -74,21 +72,9 @@ namespace UnityEngine
             foreach (var c in components) if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => components.Where(type.IsInstanceOfType).ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(components.OfType<T>()); }
 
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-        public Component GetComponentInChildren(Type type, bool includeInactive) => (Component)Collect(type, includeInactive, true).FirstOrDefault();
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Collect(typeof(T), includeInactive, false).Cast<T>().ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public void GetComponentsInChildren<T>(List<T> result) => GetComponentsInChildren(false, result);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Collect(type, includeInactive, false).Cast<Component>().ToArray();
         IEnumerable<object> Collect(Type type, bool includeInactive, bool first)
         {
             if (!includeInactive && !ActiveChain) yield break;
@@ -104,19 +90,6 @@ namespace UnityEngine
                 if (includeInactive || t.go.ActiveChain) { var c = t.go.GetComponent(type); if (c != null) return c; }
             return null;
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var r = new List<T>();
-            for (var t = transformRef; t != null; t = t.parentTransform)
-                if (includeInactive || t.go.ActiveChain) r.AddRange(t.go.components.OfType<T>());
-            return r.ToArray();
-        }
-
-        public static GameObject Find(string name)
-        {
-            if (name.Contains('/')) return Host.Find(name) is GameObject g && g.activeInHierarchy ? g : null;
-            return Host.AllSceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
     }
 
     public class Component : Object
@@ -131,23 +104,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
-        public Component GetComponent(string type) => go.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public Component[] GetComponents(Type type) => go.GetComponents(type);
-        public void GetComponents<T>(List<T> results) => go.GetComponents(results);
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => go.GetComponentInChildren(type, includeInactive);
-        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => go.GetComponentsInChildren(includeInactive, result);
-        public void GetComponentsInChildren<T>(List<T> result) => go.GetComponentsInChildren(result);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => go.GetComponentsInChildren(type, includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public T GetComponentInParent<T>(bool includeInactive) => go.GetComponentInParent<T>(includeInactive);
-        public Component GetComponentInParent(Type type, bool includeInactive = false) => go.GetComponentInParent(type, includeInactive);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
     }
 
     public class Behaviour : Component
@@ -201,13 +160,7 @@ namespace UnityEngine
             }
             return Host.StartRoutine(this, routine);
         }
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(Host.CallMessage(this, methodName) as IEnumerator);
         public void StopCoroutine(Coroutine routine) { if (routine != null) Host.StopRoutine(routine); }
-        public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, routine);
         public void StopAllCoroutines() => Host.StopCoroutines(this, null);
-
-        public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, due = Time.timeAsDouble + time });
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

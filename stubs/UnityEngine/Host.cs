@@ -33,8 +33,6 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> pendingStarts = new List<MonoBehaviour>();
         internal static readonly List<(Object obj, double due)> pendingDestroys = new List<(Object, double)>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
-        internal class Invocation { public MonoBehaviour owner; public string method; public double due; }
 
         /// <summary>While true, new GameObjects are prefab assets: outside the scene, no lifecycle calls.</summary>
         public static bool BuildingAssets { get; set; }
@@ -42,7 +40,7 @@ namespace UnityEngine
         public static List<Exception> Exceptions { get; } = new List<Exception>();
         public static bool RethrowExceptions { get; set; }
 
-        /// <summary>One frame: Starts, FixedUpdate, physics, Update, Invokes, coroutines, LateUpdate, end of frame, destroys; then time advances.</summary>
+        /// <summary>One frame: Starts, FixedUpdate, physics, Update, coroutines, LateUpdate, end of frame, destroys; then time advances.</summary>
         public static void Step()
         {
             Input.BeginFrame();
@@ -51,7 +49,6 @@ namespace UnityEngine
             Physics2D.Simulate(Time.fixedDeltaTime);
             StepCoroutines(1);
             Phase("Update");
-            RunInvokes();
             StepCoroutines(0);
             Phase("LateUpdate");
             StepCoroutines(2);
@@ -68,7 +65,7 @@ namespace UnityEngine
         {
             foreach (var go in AllSceneObjects().ToList()) MarkDestroyed(go);
             foreach (var a in assets.ToList()) if (a is GameObject g) MarkDestroyed(g); else a.isDestroyed = true;
-            roots.Clear(); assets.Clear(); behaviours.Clear(); pendingStarts.Clear(); pendingDestroys.Clear(); coroutines.Clear(); invokes.Clear();
+            roots.Clear(); assets.Clear(); behaviours.Clear(); pendingStarts.Clear(); pendingDestroys.Clear(); coroutines.Clear();
             Exceptions.Clear();
             BuildingAssets = false;
             Time.Reset();
@@ -184,16 +181,6 @@ namespace UnityEngine
             foreach (var b in behaviours.ToArray())
                 if (!b.isDestroyed && b.live && b.started) CallMessage(b, name);
         }
-        static void RunInvokes()
-        {
-            foreach (var i in invokes.ToArray())
-            {
-                if (!invokes.Contains(i) || Time.timeAsDouble < i.due - 1e-6) continue;
-                if (i.owner.isDestroyed) { invokes.Remove(i); continue; }
-                invokes.Remove(i);
-                CallMessage(i.owner, i.method);
-            }
-        }
         static void RunDestroys()
         {
             var due = pendingDestroys.Where(p => p.due <= Time.timeAsDouble + 1e-6).ToList();
@@ -226,7 +213,6 @@ namespace UnityEngine
                     if (mb.live) { mb.live = false; CallMessage(mb, "OnDisable"); }
                     if (mb.awoken) CallMessage(mb, "OnDestroy");
                     StopCoroutines(mb, null);
-                    invokes.RemoveAll(i => i.owner == mb);
                 }
                 c.go?.components.Remove(c);
                 c.isDestroyed = true;
@@ -244,7 +230,7 @@ namespace UnityEngine
             foreach (var c in g.components)
             {
                 c.isDestroyed = true;
-                if (c is MonoBehaviour mb) { mb.live = false; StopCoroutines(mb, null); invokes.RemoveAll(i => i.owner == mb); }
+                if (c is MonoBehaviour mb) { mb.live = false; StopCoroutines(mb, null); }
             }
             foreach (var ch in g.transform.children) if (!ch.go.isDestroyed) MarkDestroyed(ch.go);
         }

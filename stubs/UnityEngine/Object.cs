@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (host, not rebuilt): Object (null-on-destroy, Instantiate as a deep copy, Destroy, Find).
+// Stand-in for the Unity engine (host, not rebuilt): Object (null-on-destroy, Instantiate as a deep copy, Destroy).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,16 +28,8 @@ namespace UnityEngine
         internal Object ShallowCopy() { var c = (Object)MemberwiseClone(); c.instanceId = ++lastId; c.isDestroyed = false; return c; }
 
         // ---- Instantiate ----
-        public static Object Instantiate(Object original) => Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Clone(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone(original, parent, true, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, true, position, rotation);
 
         static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
         {
@@ -165,30 +157,6 @@ namespace UnityEngine
             Host.pendingDestroys.Add((obj, Time.timeAsDouble + Math.Max(0, t)));
         }
         public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj, true);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Host.DestroyNow(obj, true);
         public static void DontDestroyOnLoad(Object target) { }
-
-        // ---- Find ----
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
-        public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
-        public static Object FindObjectOfType(Type type, bool includeInactive) => FindObjectsOfType(type, includeInactive).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) => FindObjectsOfType(type, false);
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive)
-        {
-            var r = new List<Object>();
-            foreach (var go in Host.AllSceneObjects())
-            {
-                if (!includeInactive && !go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) r.Add(go);
-                foreach (var c in go.components)
-                    if (type.IsInstanceOfType(c)) r.Add(c);
-            }
-            if (typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(Object))
-                foreach (var a in Host.assets) if (type.IsInstanceOfType(a) && Alive(a) && !r.Contains(a)) r.Add(a);
-            return r.ToArray();
-        }
     }
 }

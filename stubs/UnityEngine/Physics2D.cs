@@ -42,7 +42,7 @@ namespace UnityEngine
 
         internal virtual Shape2D Shape() { return default(Shape2D); }
 
-        internal Shape2D Box(Vector2 size, float radius)
+        internal Shape2D Box(Vector2 size)
         {
             Vector3 s = transform.lossyScale;
             Vector2 ax = ((Vector2)transform.right).normalized;
@@ -53,8 +53,6 @@ namespace UnityEngine
             sh.ax = ax;
             sh.c = (Vector2)transform.position + ax * o.x + new Vector2(-ax.y, ax.x) * o.y;
             sh.h = new Vector2(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y)) * 0.5f;
-            sh.r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y));
-            sh.circle = radius >= 0;
             return sh;
         }
     }
@@ -62,47 +60,29 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        internal override Shape2D Shape() { return Box(size, -1); }
+        internal override Shape2D Shape() { return Box(size); }
     }
 
-    /// <summary>World-space shape: a circle (c, r) or a box (centre c, half extents h along axes ax and its normal).</summary>
+    /// <summary>World-space shape: a box (centre c, half extents h along axes ax and its normal).</summary>
     internal struct Shape2D
     {
         public Vector2 c, h, ax;
-        public float r;
-        public bool circle;
 
         Vector2 ay { get { return new Vector2(-ax.y, ax.x); } }
         Vector2 Local(Vector2 p) { p -= c; return new Vector2(Vector2.Dot(p, ax), Vector2.Dot(p, ay)); }
-        float Extent(Vector2 n) { return circle ? r : h.x * Mathf.Abs(Vector2.Dot(ax, n)) + h.y * Mathf.Abs(Vector2.Dot(ay, n)); }
+        float Extent(Vector2 n) { return h.x * Mathf.Abs(Vector2.Dot(ax, n)) + h.y * Mathf.Abs(Vector2.Dot(ay, n)); }
 
         public Vector2 Min { get { return c - new Vector2(Extent(Vector2.right), Extent(Vector2.up)); } }
         public Vector2 Max { get { return c + new Vector2(Extent(Vector2.right), Extent(Vector2.up)); } }
 
         public bool Contains(Vector2 p)
         {
-            if (circle)
-                return (p - c).sqrMagnitude <= r * r;
             p = Local(p);
             return Mathf.Abs(p.x) <= h.x && Mathf.Abs(p.y) <= h.y;
         }
 
-        Vector2 Closest(Vector2 p)
-        {
-            Vector2 l = Local(p);
-            l = new Vector2(Mathf.Clamp(l.x, -h.x, h.x), Mathf.Clamp(l.y, -h.y, h.y));
-            return c + ax * l.x + ay * l.y;
-        }
-
         public bool Overlaps(Shape2D o)
         {
-            if (circle && o.circle)
-                return (o.c - c).sqrMagnitude <= (r + o.r) * (r + o.r);
-            if (circle || o.circle)
-            {
-                Shape2D box = circle ? o : this, ball = circle ? this : o;
-                return (box.Closest(ball.c) - ball.c).sqrMagnitude <= ball.r * ball.r;
-            }
             Vector2 d = o.c - c;
             foreach (var n in new[] { ax, ay, o.ax, o.ay })
                 if (Mathf.Abs(Vector2.Dot(d, n)) > Extent(n) + o.Extent(n))
@@ -116,16 +96,6 @@ namespace UnityEngine
             normal = -dir;
             if (Contains(origin))
                 return 0;
-            if (circle)
-            {
-                Vector2 m = origin - c;
-                float b = Vector2.Dot(m, dir), q = m.sqrMagnitude - r * r, disc = b * b - q;
-                if (b > 0 || disc < 0)
-                    return -1;
-                float t = -b - Mathf.Sqrt(disc);
-                normal = (origin + dir * t - c).normalized;
-                return t <= max ? t : -1;
-            }
             Vector2 o = Local(origin), d = new Vector2(Vector2.Dot(dir, ax), Vector2.Dot(dir, ay));
             float tmin = 0, tmax = max;
             Vector2 nl = Vector2.zero;
@@ -158,16 +128,12 @@ namespace UnityEngine
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
         public float fraction { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
         public Vector2 relativeVelocity { get; internal set; }
     }
 
@@ -198,10 +164,10 @@ namespace UnityEngine
             return list;
         }
 
-        static Shape2D Query(Vector2 point, Vector2 size, float angle, float radius)
+        static Shape2D Query(Vector2 point, Vector2 size, float angle)
         {
             float a = angle * Mathf.Deg2Rad;
-            return new Shape2D { c = point, h = size * 0.5f, ax = new Vector2(Mathf.Cos(a), Mathf.Sin(a)), r = radius, circle = radius >= 0 };
+            return new Shape2D { c = point, h = size * 0.5f, ax = new Vector2(Mathf.Cos(a), Mathf.Sin(a)) };
         }
 
         public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers)
@@ -236,7 +202,7 @@ namespace UnityEngine
 
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
-            return Cast(Query(origin, size, angle, -1), Mathf.Min(size.x, size.y), direction, distance, layerMask);
+            return Cast(Query(origin, size, angle), Mathf.Min(size.x, size.y), direction, distance, layerMask);
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace UnityEngine
         Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian,
         Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
     }
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
     {
@@ -73,7 +73,6 @@ namespace UnityEngine
         internal static void Reload() { values = null; }
         static void Put(string key, object v) { Values[key] = v; Save(); }
         public static void SetInt(string key, int value) => Put(key, value);
-        public static void SetFloat(string key, float value) => Put(key, value);
         public static void SetString(string key, string value) => Put(key, value ?? "");
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
@@ -112,20 +111,14 @@ namespace UnityEngine
         /// <summary>Number of errors and exceptions logged.</summary>
         public static int ErrorCount { get; set; }
         public static void Log(object message) => Console.WriteLine(message?.ToString() ?? "Null");
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) => Console.WriteLine("[Warning] " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) { ErrorCount++; Console.WriteLine("[Error] " + message); }
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) { ErrorCount++; Console.WriteLine("[Exception] " + exception); }
-        public static void LogException(Exception exception, Object context) => LogException(exception);
     }
 
     [Serializable]
     public struct LayerMask
     {
         public int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
     }

@@ -19,7 +19,6 @@ namespace UnityEngine.Events
         static readonly ConditionalWeakTable<object, List<TAction>> table = new ConditionalWeakTable<object, List<TAction>>();
         protected List<TAction> calls { get { return table.GetValue(this, k => new List<TAction>()); } }
         public void AddListener(TAction call) { calls.Add(call); }
-        public void RemoveListener(TAction call) { calls.Remove(call); }
     }
 
     [Serializable]
@@ -39,7 +38,7 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0 }
 
         public PointerEventData(EventSystem eventSystem) { }
 
@@ -47,7 +46,6 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public Vector2 scrollDelta { get; set; }
         public InputButton button { get; set; }
         public int clickCount { get; set; }
         public bool dragging { get; set; }
@@ -68,11 +66,7 @@ namespace UnityEngine.EventSystems
 
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake() { }
-        protected virtual void OnEnable() { }
         protected virtual void Start() { }
-        protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
         public virtual bool IsActive() { return isActiveAndEnabled; }
     }
 
@@ -87,19 +81,14 @@ namespace UnityEngine.EventSystems
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
     public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
-    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
 }
 
 namespace UnityEngine
 {
-    public class Canvas : Behaviour
-    {
-        public int sortingOrder;
-    }
+    public class Canvas : Behaviour { }
 
     public class CanvasGroup : Behaviour
     {
-        public float alpha = 1f;
         public bool interactable = true;
         public bool blocksRaycasts = true;
         public bool ignoreParentGroups;
@@ -128,9 +117,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected Color m_Color = Color.white;
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public virtual Material material { get; set; }
         public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
     }
 
     public class Text : Graphic
@@ -149,7 +136,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
         [SerializeField] bool m_Interactable = true;
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
         protected bool isPointerInside, isPointerDown;
 
         /// <summary>Interactable itself and allowed by the CanvasGroups above it.</summary>
@@ -183,7 +169,7 @@ namespace UnityEngine.UI
     /// axes. Normalized positions assume content anchored at the viewport's top left: vertical 1 at the
     /// top, horizontal 0 at the left.
     /// </summary>
-    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
+    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2> { }
@@ -192,7 +178,6 @@ namespace UnityEngine.UI
         public RectTransform viewport;
         public bool horizontal = true;
         public bool vertical = true;
-        public float scrollSensitivity = 1f;
         public Vector2 velocity;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         bool dragging;
@@ -243,13 +228,5 @@ namespace UnityEngine.UI
         }
 
         public virtual void OnEndDrag(PointerEventData eventData) { dragging = false; }
-
-        public virtual void OnScroll(PointerEventData data)
-        {
-            if (content == null || !IsActive())
-                return;
-            Vector2 d = data.scrollDelta * scrollSensitivity, p = content.anchoredPosition;
-            Move(new Vector2(horizontal ? p.x + d.x : p.x, vertical ? p.y - d.y : p.y));
-        }
     }
 }
