@@ -36,16 +36,7 @@ namespace UnityEngine
 
         static SystemLanguage DeviceLanguage()
         {
-            string code = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
-            // The invariant culture (invariant globalization, or the C locale): the locale as .NET reads it on Linux.
-            if (CultureInfo.CurrentUICulture.Name == "")
-                foreach (string variable in new[] { "LC_ALL", "LC_MESSAGES", "LANG" })
-                    if (Environment.GetEnvironmentVariable(variable) is string locale && locale != "")
-                    {
-                        code = locale.Split('_', '.', '@')[0].ToLowerInvariant();
-                        break;
-                    }
-            int index = Array.IndexOf(languageCodes.Split(' '), code);
+            int index = Array.IndexOf(languageCodes.Split(' '), CultureInfo.CurrentUICulture.TwoLetterISOLanguageName);
             return index >= 0 ? (SystemLanguage)index : SystemLanguage.English;
         }
     }
