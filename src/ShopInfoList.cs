@@ -3,12 +3,16 @@
  * level, power, buy and upgrade prices and its promotion tickets held and needed, red while the
  * item cannot be bought. The buttons run the item's own buy, upgrade and promotion processes, and
  * on a tank's row the use button drives that tank if the player has it; each refreshes the row.
+ * The buy button shows while the item is not sold out, and the upgrade button while the player has
+ * it below its top level, as the shop button's alert sign reads them.
  */
 using UnityEngine;
 
 public class ShopInfoList : InfoList
 {
     [SerializeField] DataWeaponItem item;
+    [SerializeField] GameObject buyBtnObj;
+    [SerializeField] GameObject upgradeBtnObj;
 
     private void Start()
     {
@@ -27,6 +31,8 @@ public class ShopInfoList : InfoList
     {
         base.UpdateValue();
         valueText.color = ColorSetting.GetBuyAbleTextColor(item.CanBuy());
+        buyBtnObj.SetActive(!item.IsSoldOut);
+        upgradeBtnObj.SetActive(item.isHave && !item.IsMaxLevel);
     }
 
     public void OnClickBuyBtn()

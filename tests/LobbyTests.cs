@@ -262,5 +262,18 @@ public class LobbyTests : Play
         Act("tap ShopBtn");
         Assert.Equal("owned 1/3, Lv.1, power 11, Buy 500, Upgrade 125, tickets 0/1", Text("Cannon/ValueText"));
         Assert.Equal("owned 1/2, Lv.0, power 6, Buy 600, Upgrade 100, tickets 0/1", Text("Knockback Gun/ValueText"));
+
+        // A row shows only what can be done: no buy once sold out, no upgrade before it is had or at its top level.
+        Tank.AddCoin(100000);
+        Assert.False(Shown("Heavy/BuyBtn"));
+        Act("tap Heavy/BuyBtn");
+        Assert.Equal(100000, Tank.Coin);
+        Assert.False(Shown("Twin Cannon/UpgradeBtn"));
+        Act("tap Twin Cannon/BuyBtn");
+        Assert.True(Shown("Twin Cannon/UpgradeBtn"));
+        for (int i = 0; i < 25; i++)
+            Act("tap Cannon/UpgradeBtn");
+        Assert.StartsWith("owned 1/3, Lv.20,", Text("Cannon/ValueText"));
+        Assert.False(Shown("Cannon/UpgradeBtn"));
     }
 }
