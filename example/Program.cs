@@ -13,7 +13,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    const string Help = "commands: tap <button or Object/Child> | drag <weapon button> <slot index> | joystick <x> <y> | release | run <frames> | seconds <s> | print <name> | state | buttons | quit";
+    const string Help = "commands: tap <button or Object/Child> | drag <weapon button or SlotN> <slot index or off> | joystick <x> <y> | release | run <frames> | seconds <s> | print <name> | state | buttons | quit";
 
     public static void Main(string[] args)
     {
@@ -52,8 +52,8 @@ public static class Program
                 Host.Step();
                 return "tapped " + name;
             case "drag":
-                // A weapon's name may hold spaces: the slot index is the last word.
-                return Drag(Named(string.Join(" ", a[1..^1])), int.Parse(a[^1]));
+                // A weapon's name may hold spaces: the slot index, or "off", is the last word.
+                return Drag(string.Join(" ", a[1..^1]), a[^1]);
             case "joystick":
                 GameObject stick = Named("Joystick");
                 Vector2 basePos = stick.GetComponent<JoystickController>().baseTrs.position;
@@ -90,19 +90,25 @@ public static class Program
         return Host.Find(name) ?? throw new ArgumentException("no object named " + name);
     }
 
-    /// <summary>Holds a weapon button until its drag starts, then lets go over the tank slot.</summary>
-    static string Drag(GameObject btn, int slotIndex)
+    /// <summary>
+    /// Holds a weapon button of the list, or the weapon on a tank slot ("Slot0"), until its drag
+    /// starts, then lets go over a tank slot or, for "off", over the weapon list.
+    /// </summary>
+    static string Drag(string from, string to)
     {
-        TankSlot slot = TankManager.Instance.TankSlotList[slotIndex];
-        Vector2 from = Camera.main.WorldToScreenPoint(btn.transform.position);
-        Host.PointerDown(btn, from);
+        TankSlot fromSlot = TankManager.Instance.TankSlotList.Find(s => s.name == from);
+        GameObject btn = fromSlot == null ? Named(from) : null;
+        TankSlot slot = to == "off" ? null : TankManager.Instance.TankSlotList[int.Parse(to)];
+        Vector2 fromPos = Camera.main.WorldToScreenPoint((fromSlot != null ? fromSlot.transform : btn.transform).position);
+        Vector2 toPos = Camera.main.WorldToScreenPoint((slot != null ? slot.transform : Named("WeaponList").transform).position);
+        Host.PointerDown(btn, fromPos);
         Host.RunSeconds(0.6f);
-        Vector2 to = Camera.main.WorldToScreenPoint(slot.transform.position);
-        Input.SetMouse(to, true);
+        Input.SetMouse(toPos, true);
         Host.Step();
-        Host.PointerUp(btn, to);
+        Host.PointerUp(btn, toPos);
         Host.Run(2);
-        return slot.name + ": " + (slot.item != null ? slot.item.GetItemData().itemName : "empty");
+        TankSlot shown = slot ?? fromSlot;
+        return shown == null ? "dropped over the weapon list" : shown.name + ": " + (shown.item != null ? shown.item.GetItemData().itemName : "empty");
     }
 
     static string Describe(GameObject go)

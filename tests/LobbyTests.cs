@@ -31,6 +31,30 @@ public class LobbyTests : Play
         Buy(Save.subGunItems[0]);
         Assert.Equal("Slot1: Knockback Gun", Act("drag Knockback GunBtn 1"));
         Assert.Equal(new[] { 0, 0, -1 }, Save.PlayerData.slotDatas[0].weaponIndex);
+
+        // Off the tank: not while a menu is open, back into the list once it is closed.
+        Act("tap ShopBtn");
+        Assert.Equal("Slot0: Cannon", Act("drag Slot0 off"));
+        Act("tap ShopPanel/CloseBtn");
+        Assert.Equal("Slot0: empty", Act("drag Slot0 off"));
+        Assert.Equal("1", Text("CannonBtn/countText"));
+        Assert.Equal(new[] { -1, 0, -1 }, Save.PlayerData.slotDatas[0].weaponIndex);
+
+        // On the Heavy's two main-gun slots: a move, then a swap with the gun on the other slot.
+        Buy(Save.tankAsItems[1]);
+        Buy(Save.mainGunItems[1]);
+        Tank.TankData = Save.tankAsItems[1];
+        Act("run 1");
+        Act("drag CannonBtn 0");
+        Assert.Equal("Slot1: Cannon", Act("drag Slot0 1"));
+        Act("drag Twin CannonBtn 0");
+        Assert.Equal("Slot1: Twin Cannon", Act("drag Slot0 1"));
+        Assert.Equal("Cannon,Twin Cannon,-,-", Slots);
+
+        // In a round the press does nothing.
+        Act("tap BattleBtn");
+        Act("run 100");
+        Assert.Equal("Slot0: Cannon", Act("drag Slot0 off"));
     }
 
     [Fact]

@@ -9,7 +9,8 @@ namespace UnityEngine
     /// One touch (pointerId 0). Each act names the GameObject under the pointer (null: over nothing) and the
     /// screen position. As in Unity, press, click and drag go to the nearest object upward from it that
     /// handles them, enter/exit follow the hovered object and its parents, drags begin past a 10 px
-    /// threshold, and lifting the touch ends the hover.
+    /// threshold, and lifting the touch ends the hover. A press also sends OnMouseDown to the 2D collider under
+    /// it, whatever the UI did with it.
     /// </summary>
     public static partial class Host
     {
@@ -42,6 +43,22 @@ namespace UnityEngine
             e.rawPointerPress = go;
             e.pointerDrag = Handler<IDragHandler>(go);
             Execute<IInitializePotentialDragHandler>(e.pointerDrag, h => h.OnInitializePotentialDrag(e));
+            MouseDown(screenPos);
+        }
+
+        /// <summary>OnMouseDown to the collider under the pointer nearest the main camera; of equal depths, the latest in the hierarchy.</summary>
+        static void MouseDown(Vector2 screenPos)
+        {
+            Collider2D hit = null;
+            if (Camera.main != null)
+                foreach (var c in Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(screenPos)))
+                    if (hit == null || c.transform.position.z <= hit.transform.position.z)
+                        hit = c;
+            if (hit == null)
+                return;
+            // Unity sends it in a frame that already sees the button held.
+            Input.BeginFrame();
+            Send(hit.gameObject, "OnMouseDown");
         }
 
         /// <summary>Moves the pressed pointer over go to screenPos (pressing first if it is up).</summary>
