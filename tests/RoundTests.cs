@@ -215,6 +215,9 @@ public class RoundTests : Play
         Spawner.CurrentStageIndex = stage;
         Spawner.CurrentDestroyNumber = 100;
         Act("run 2");
+        // Stage 59's boss comes with its cut-scene, in frozen time.
+        for (int i = 0; i < 200 && Time.timeScale == 0; i++)
+            Act("run 1");
         var boss = (LastIngameBoss)Spawner.CurrentBoss;
         Assert.IsType(type, boss);
         Assert.Equal(EBossState.Idle, boss.BossState);
@@ -231,12 +234,28 @@ public class RoundTests : Play
     }
 
     [Fact]
-    public void KillingALastBossClearsThePlanetAndEndsTheRound()
+    public void ALastBossComesWithItsCutSceneAndItsKillClearsThePlanetAndEndsTheRound()
     {
         StartRound();
         Spawner.CurrentStageIndex = 59;
         Spawner.CurrentDestroyNumber = 100;
         Act("run 2");
+        // The boss comes with its cut-scene, time frozen: the zombies and the tank stand still.
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(Host.Find("LastBossCutScene").activeInHierarchy);
+        IngameEnemy zombie = Spawn(0, Tank.transform.position + new Vector3(3, 0, 0));
+        Vector3 zombieAt = zombie.transform.position, tankAt = Tank.transform.position, bossAt = Spawner.CurrentBoss.transform.position;
+        Act("joystick 1 0");
+        Act("run 100");
+        Assert.Equal((zombieAt, tankAt, bossAt), (zombie.transform.position, Tank.transform.position, Spawner.CurrentBoss.transform.position));
+        // After the clip's three seconds it hides and the round plays on with the boss.
+        Act("run 50");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Host.Find("LastBossCutScene").activeInHierarchy);
+        Act("run 10");
+        Assert.NotEqual(zombieAt, zombie.transform.position);
+        Assert.NotEqual(tankAt, Tank.transform.position);
+        Assert.NotEqual(bossAt, Spawner.CurrentBoss.transform.position);
         Spawner.CurrentBoss.Damaged(double.MaxValue);
         Act("run 6");
         Assert.Equal(1, Tank.BestPlanetIndex);

@@ -27,9 +27,59 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    /// <summary>Records parameters and calls; the host reads Parameters, History and CurrentState.</summary>
+    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+
+    /// <summary>A placeholder clip: its length and the animation events it sends.</summary>
+    public class AnimationClip : Object
+    {
+        public float length { get; set; }
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+    }
+
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+    }
+
+    /// <summary>Holds the clips; the Animator plays the first one, its default state.</summary>
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips { get; set; }
+    }
+
+    /// <summary>
+    /// Records parameters and calls; the host reads Parameters, History and CurrentState. With a
+    /// controller, it plays its default clip once from when it is enabled (on unscaled time if its
+    /// update mode says so), sending each event to the object's scripts when the clip reaches it.
+    /// </summary>
     public class Animator : Behaviour
     {
+        public AnimatorUpdateMode updateMode;
+        RuntimeAnimatorController controller;
+        float clipTime = -1f;
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get => controller;
+            set { controller = value; Host.animators.Add(this); }
+        }
+
+        /// <summary>The host's animation step: advances the clip a frame (restarting it after a disable) and sends its events.</summary>
+        internal void Animate()
+        {
+            if (!isActiveAndEnabled)
+            {
+                clipTime = -1f;
+                return;
+            }
+            AnimationClip clip = controller.animationClips[0];
+            float from = clipTime;
+            clipTime = from < 0 ? 0 : Mathf.Min(clip.length, clipTime + (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime));
+            foreach (AnimationEvent e in clip.events)
+                if (from < e.time && e.time <= clipTime)
+                    Host.Send(gameObject, e.functionName);
+        }
+
         public Dictionary<string, object> Parameters = new Dictionary<string, object>();
         public List<string> History = new List<string>();
         public string CurrentState = "";

@@ -33,6 +33,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> pendingStarts = new List<MonoBehaviour>();
         internal static readonly List<(Object obj, double due)> pendingDestroys = new List<(Object, double)>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static readonly List<Animator> animators = new List<Animator>();
 
         /// <summary>While true, new GameObjects are prefab assets: outside the scene, no lifecycle calls.</summary>
         public static bool BuildingAssets { get; set; }
@@ -40,7 +41,7 @@ namespace UnityEngine
         public static List<Exception> Exceptions { get; } = new List<Exception>();
         public static bool RethrowExceptions { get; set; }
 
-        /// <summary>One frame: Starts, FixedUpdate, physics, Update, coroutines, LateUpdate, end of frame, destroys; then time advances.</summary>
+        /// <summary>One frame: Starts, FixedUpdate, physics, Update, coroutines, animators, LateUpdate, end of frame, destroys; then time advances.</summary>
         public static void Step()
         {
             Input.BeginFrame();
@@ -50,6 +51,9 @@ namespace UnityEngine
             StepCoroutines(1);
             Phase("Update");
             StepCoroutines(0);
+            animators.RemoveAll(a => a.isDestroyed);
+            foreach (var a in animators.ToArray())
+                a.Animate();
             Phase("LateUpdate");
             StepCoroutines(2);
             RunDestroys();
@@ -65,7 +69,7 @@ namespace UnityEngine
         {
             foreach (var go in AllSceneObjects().ToList()) MarkDestroyed(go);
             foreach (var a in assets.ToList()) if (a is GameObject g) MarkDestroyed(g); else a.isDestroyed = true;
-            roots.Clear(); assets.Clear(); behaviours.Clear(); pendingStarts.Clear(); pendingDestroys.Clear(); coroutines.Clear();
+            roots.Clear(); assets.Clear(); behaviours.Clear(); pendingStarts.Clear(); pendingDestroys.Clear(); coroutines.Clear(); animators.Clear();
             Exceptions.Clear();
             BuildingAssets = false;
             Time.Reset();
