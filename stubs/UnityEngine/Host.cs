@@ -44,7 +44,6 @@ namespace UnityEngine
         /// <summary>One frame: Starts, FixedUpdate, physics, Update, coroutines, animators, LateUpdate, end of frame, destroys; then time advances.</summary>
         public static void Step()
         {
-            Input.BeginFrame();
             RunStarts();
             Phase("FixedUpdate");
             Physics2D.Simulate(Time.fixedDeltaTime);

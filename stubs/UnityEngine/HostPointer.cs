@@ -54,11 +54,8 @@ namespace UnityEngine
                 foreach (var c in Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(screenPos)))
                     if (hit == null || c.transform.position.z <= hit.transform.position.z)
                         hit = c;
-            if (hit == null)
-                return;
-            // Unity sends it in a frame that already sees the button held.
-            Input.BeginFrame();
-            Send(hit.gameObject, "OnMouseDown");
+            if (hit != null)
+                Send(hit.gameObject, "OnMouseDown");
         }
 
         /// <summary>Moves the pressed pointer over go to screenPos (pressing first if it is up).</summary>

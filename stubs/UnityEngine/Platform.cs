@@ -81,14 +81,13 @@ namespace UnityEngine
     public static class Input
     {
         static Vector3 mouse;
-        static bool pressed, wasPressed;
+        static bool pressed;
         public static Vector3 mousePosition => mouse;
-        public static bool GetMouseButton(int button) => button == 0 && wasPressed;
+        public static bool GetMouseButton(int button) => button == 0 && pressed;
 
-        /// <summary>Host: moves the mouse/touch and sets the button; GetMouseButton shows it in the next frame.</summary>
+        /// <summary>Host: moves the mouse/touch and sets the button, as the input of the frame its acts begin.</summary>
         public static void SetMouse(Vector3 position, bool pressed) { mouse = position; Input.pressed = pressed; }
-        internal static void BeginFrame() { wasPressed = pressed; }
-        internal static void Reset() { mouse = Vector3.zero; pressed = wasPressed = false; }
+        internal static void Reset() { mouse = Vector3.zero; pressed = false; }
     }
 
     public static class Screen
