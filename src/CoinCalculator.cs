@@ -102,8 +102,8 @@ public class CoinCalculator : MonoBehaviour
             }
         }
 
-        // The cast drops the fraction: 155 coins × 1.2 gives 186.
-        RewardCoinFromGame = (int)(RewardCoinFromGame * piggyBankAmount);
+        // Flooring drops the fraction: 155 coins × 1.2 gives 186.
+        RewardCoinFromGame = Math.Floor(RewardCoinFromGame * piggyBankAmount);
 
         //코인 결과 계산
         endCoin = RewardCoinFromGame;

@@ -22,11 +22,11 @@ public class DataManager : MonoBehaviour
 
     private void Awake()
     {
-        // When an instance is already set, this destroys that earlier component and returns
-        // without loading data or taking its place.
+        // When an instance is already set, this duplicate destroys itself and returns without
+        // loading data or taking its place.
         if (instance)
         {
-            Destroy(instance);
+            Destroy(this);
             return;
         }
         instance = this;
@@ -44,12 +44,12 @@ public class DataManager : MonoBehaviour
             ta = Resources.Load<TextAsset>("text/stagedata");
         }
 
-        string[] lines = ta.text.Split('\n');
+        // Blank lines, such as the one after a trailing newline, are skipped; every other line
+        // becomes an entry.
+        string[] lines = ta.text.Split('\n', System.StringSplitOptions.RemoveEmptyEntries);
 
         for (int i = 0; i < lines.Length; i++)
         {
-            // Every line becomes an entry. A blank line, such as one after a trailing newline,
-            // adds an all-zero stage and logs a parsing error.
             stage_datas.Add(new StageData(lines[i].Split('\t')));
         }
     }

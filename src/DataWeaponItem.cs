@@ -343,13 +343,14 @@ public class DataWeaponItem : DataItem {
 
     #region Transaction
     public override bool CanBuy() {
-        // Only Coin, Dia and Lottery can pass. A Lottery item needs one of the two pay flags and
-        // compares needValue with the matching currency; any other buy type returns false.
+        // Only Coin, Dia and Lottery can pass. A Coin or Dia item needs a paid copy left, as its
+        // price reads 0 once sold out. A Lottery item needs one of the two pay flags and compares
+        // needValue with the matching currency; any other buy type returns false.
         switch (buyType) {
             case BuyType.Coin:
-                return TankManager.Instance.Coin >= needCoinForBuy;
+                return !IsSoldOut && TankManager.Instance.Coin >= needCoinForBuy;
             case BuyType.Dia:
-                return TankManager.Instance.Dia >= needDiaForBuy;
+                return !IsSoldOut && TankManager.Instance.Dia >= needDiaForBuy;
             case BuyType.Lottery:
                 if (IsPayWithDiaAndLottery)
                     return TankManager.Instance.Dia >= needValue;
@@ -363,8 +364,8 @@ public class DataWeaponItem : DataItem {
     }
 
     public bool CanUpgrade() {
-        // At max level the price reads 0, so this passes with any coin balance.
-        return TankManager.Instance.Coin >= needCoinForUpgrade;
+        // At max level the price reads 0, so the level is checked as well.
+        return !IsMaxLevel && TankManager.Instance.Coin >= needCoinForUpgrade;
     }
 
     public bool UpgradeProcess() {

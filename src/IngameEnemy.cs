@@ -312,13 +312,19 @@ public class IngameEnemy : BaseUnit
         var firstMoveSpeed = move_speed;
         while (nowTime < maxTime && gameObject.activeInHierarchy)
         {
-            move_speed *= slowRate;
+            move_speed = firstMoveSpeed * slowRate;
             nowTime += Time.deltaTime;
             yield return null;
         }
-        // The speed captured when the slow began is restored when the duration ends or the enemy
-        // is deactivated.
+        // The speed captured when the slow began is restored when the duration ends.
         move_speed = firstMoveSpeed;
+        slowCor = null;
+    }
+
+    private void OnDisable()
+    {
+        // Deactivation stops the slow's coroutine, so its handle is cleared for the next spawn;
+        // Init restores the speed.
         slowCor = null;
     }
 }

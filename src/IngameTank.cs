@@ -28,7 +28,7 @@ public class IngameTank : BaseUnit
             base.Current_Hp = System.Math.Min(value, Max_Hp);
             base.Current_Hp = System.Math.Max(base.Current_Hp, 0);
 
-            NewInGameUIManager.Instance.CurrentHp = value;
+            NewInGameUIManager.Instance.CurrentHp = Current_Hp;
 
             // The healing message goes out only while the craft is hurt, alive and in a round.
             if (Current_Hp < Max_Hp && TankManager.Instance.isOnGame && !isDeadAlready)
@@ -56,7 +56,7 @@ public class IngameTank : BaseUnit
     {
         if (instance)
         {
-            Destroy(instance);
+            Destroy(this);
             return;
         }
 

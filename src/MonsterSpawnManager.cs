@@ -18,7 +18,7 @@ public class MonsterSpawnManager : MonoBehaviour
     {
         if (instance)
         {
-            DestroyImmediate(instance);
+            DestroyImmediate(this);
             return;
         }
 

@@ -20,7 +20,7 @@ public class ResourceManager : MonoBehaviour
     {
         if (instance)
         {
-            Destroy(instance);
+            Destroy(this);
             return;
         }
 

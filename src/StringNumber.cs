@@ -9,12 +9,12 @@ using AlsaVo;
 
 public class StringNumber
 {
-    private static readonly string[] numTailsEng = { "", "k", "m", "b", "t", "p", "e", "z", "a", "c", "d", "e", "f", "g", "h" };
+    private static readonly string[] numTailsEng = { "", "k", "m", "b", "t", "p", "e", "z", "a", "c", "d", "f", "g", "h", "i" };
     private static readonly string[] numTailsKor = { "", "만", "억", "조", "경", "해", "자", "양", "구", "간", "정" };
     private const string numberForm = "{0}{1}";
     private const string numberStringFormat = "0.#";
     private static readonly int[] dividedByK = { 1000, 10000 };
-    private static readonly float[] multiByKRevers = { 0.001f, 0.0001f };
+    private static readonly double[] multiByKRevers = { 0.001, 0.0001 };
     private static int index = -1;
 
     private static int Index

@@ -180,7 +180,8 @@ public class TankManager : MonoBehaviour
 
 
     /// <summary>
-    /// A new call stops any pass still running and starts over with the new item.
+    /// A new call stops any pass still running, refills the slot it had emptied, and starts over
+    /// with the new item.
     /// </summary>
     public void UpdateEquipedItem(DataWeaponItem updateItem, bool isSave = false)
     {
@@ -188,12 +189,17 @@ public class TankManager : MonoBehaviour
         if (updateItemCor != null)
         {
             StopCoroutine(updateItemCor);
+            if (waitingSlot != null)
+                waitingSlot.EquipItem(waitingItem);
         }
 
         updateItemCor = StartCoroutine(IeUpdateEquipItem(updateItem, isSave));
     }
 
     private Coroutine updateItemCor;
+    // The slot that the running pass has emptied and refills after its one-frame wait, and its item.
+    private TankSlot waitingSlot;
+    private DataWeaponItem waitingItem;
     /// <summary>
     /// Walks the slots up to the first null entry. Each slot whose item equals updateItem and has
     /// the same index and type is unequipped, waits one frame, then is equipped again with
@@ -215,8 +221,11 @@ public class TankManager : MonoBehaviour
                     if (itemData.itemIndex == updateItem.itemIndex && itemData.itemType.Equals(updateItem.itemType))
                     {
                         tankSlots[i].UnEquipItem();
+                        waitingSlot = tankSlots[i];
+                        waitingItem = updateItem;
 
                         yield return null;
+                        waitingSlot = null;
                         tankSlots[i].EquipItem(updateItem);
                     }
                 }

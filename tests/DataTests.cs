@@ -88,6 +88,42 @@ public class DataTests : Play
             Assert.Equal(0, Time.timeScale);
             (stage.base_hp, stage.base_power, stage.boss_Hp, stage.boss_Dmg) = copy;
         }
+
+        // A table that ends with a newline holds the same stages and passes the check.
+        CommonError.Reset();
+        string folder = Path.Combine(Path.GetTempPath(), "game-res-" + Guid.NewGuid());
+        Directory.CreateDirectory(Path.Combine(folder, "text"));
+        File.WriteAllText(Path.Combine(folder, "text", "stagedata.txt"), File.ReadAllText(Path.Combine(Resources.RootPath, "text", "stagedata.txt")) + "\n");
+        Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", folder);
+        try
+        {
+            UnityEngine.Object.DestroyImmediate(data.gameObject);
+            DataManager reloaded = new GameObject("DataManager").AddComponent<DataManager>();
+            Assert.Equal(70, reloaded.GetStageCount());
+            reloaded.ValidCheck();
+            Assert.False(CommonError.Instance.IsShown);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", null);
+        }
+    }
+
+    [Fact]
+    public void ASecondManagerDestroysItselfAndTheFirstKeepsServing()
+    {
+        DataManager data = DataManager.Instance;
+        ResourceManager resources = ResourceManager.Instance;
+        IngameTank tank = IngameTank.Instance;
+        DataManager dataCopy = new GameObject("DataManager2").AddComponent<DataManager>();
+        ResourceManager resourcesCopy = new GameObject("ResourceManager2").AddComponent<ResourceManager>();
+        IngameTank tankCopy = new GameObject("Tank2").AddComponent<IngameTank>();
+        Act("run 1");
+        Assert.True(data && DataManager.Instance == data && !dataCopy);
+        Assert.True(resources && ResourceManager.Instance == resources && !resourcesCopy);
+        Assert.True(tank && IngameTank.Instance == tank && !tankCopy);
+        Assert.Equal(70, DataManager.Instance.GetStageCount());
+        Assert.NotNull(ResourceManager.Instance.GetEnemy(0));
     }
 
     [Fact]
@@ -154,6 +190,20 @@ public class DataTests : Play
         Assert.Equal(0, OnDisk.Coin);
         Assert.Equal(1, OnDisk.mainGunDatas[0].currentLevel);
         Assert.Equal(1, OnDisk.subGunDatas[0].currentObtainCount);
+
+        // Sold out, or at the top level, nothing more is sold, whatever the coins and gems.
+        Coins(1000);
+        Tank.AddDia(1000);
+        Save.PlayerData.subGunDatas[0].currentObtainCount = knockback.maxObtainCount;
+        Save.PlayerData.mainGunDatas[0].currentLevel = cannon.itemMaxLevel;
+        Assert.False(knockback.BuyProcess());
+        knockback.buyType = BuyType.Dia;
+        Assert.False(knockback.BuyProcess());
+        Assert.False(cannon.UpgradeProcess());
+        Assert.Equal(knockback.maxObtainCount, knockback.currentObtainCount);
+        Assert.Equal(cannon.itemMaxLevel, cannon.itemLevel);
+        Assert.Equal(1000, Tank.Coin);
+        Assert.Equal(1000, Tank.Dia);
     }
 
     [Fact]
@@ -223,11 +273,16 @@ public class DataTests : Play
         Assert.False(cannon.PromotionProcess());
         Assert.Equal("Not enough promotion tickets.", Text("AlertMsg"));
         cannon.ObtainPromotionTicket = 10;
+        Act("tap AutoSetBtn");
         Assert.True(cannon.PromotionProcess());
         Assert.Equal(9, cannon.ObtainPromotionTicket);
         Assert.True(cannon.PromotionProcess());
         Assert.Equal(7, cannon.ObtainPromotionTicket);
         Assert.Equal(2, OnDisk.mainGunDatas[0].currentPromotionLevel);
+        // Two promotions in one frame: the equipped Cannon is refitted, not left off its slot.
+        Act("run 2");
+        Assert.Equal("Cannon", Tank.TankSlotList[0].item.GetItemData().itemName);
+        Assert.Equal(0, OnDisk.slotDatas[0].weaponIndex[0]);
         Assert.False(cannon.PromotionProcess());
         Assert.Equal(7, cannon.ObtainPromotionTicket);
         Assert.Equal(30, cannon.defaultValue);

@@ -150,6 +150,14 @@ public class RoundTests : Play
         Die();
         // 1005 x 2 x (1 + 20%) = 2412.
         Assert.Equal(2412, CoinCalculator.Instance.GetCoinFromThisGame());
+
+        // Past the int range, the whole reward is paid.
+        Act("tap GetCoinBtn");
+        Act("seconds 4");
+        StartRound("run 1");
+        CoinCalculator.Instance.RewardCoinFromGame = 2e9;
+        Die();
+        Assert.Equal(System.Math.Floor(4e9 * 1.2f), CoinCalculator.Instance.GetCoinFromThisGame());
     }
 
     [Fact]
@@ -403,7 +411,17 @@ public class RoundTests : Play
         IngameEnemy far = Spawn(0, gun + new Vector3(0, 2.6f, 0));
         Act("seconds 1.2");
         Assert.True(near.Current_Hp < 60 && far.Current_Hp < 60);
-        Assert.True(near.move_speed < 0.5f && far.move_speed < 0.5f);
+        // The devil gun's rate (0.1) holds the speed at a tenth for the slow's time.
+        Assert.Equal(0.1f, near.move_speed, 4);
+        Assert.Equal(0.1f, far.move_speed, 4);
+        // Killed while slowed, the zombie is slowed again when the pool hands it out anew.
+        near.Damaged(near.Current_Hp);
+        Assert.True(Removed(near));
+        near.gameObject.SetActive(true);
+        near.Init(Spawner.CurrentStageIndex);
+        near.Slow(0.5f, 1);
+        Act("run 1");
+        Assert.Equal(0.5f, near.move_speed, 4);
     }
 
     [Fact]
