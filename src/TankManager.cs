@@ -191,6 +191,7 @@ public class TankManager : MonoBehaviour
             StopCoroutine(updateItemCor);
             if (waitingSlot != null)
                 waitingSlot.EquipItem(waitingItem);
+            waitingSlot = null;
         }
 
         updateItemCor = StartCoroutine(IeUpdateEquipItem(updateItem, isSave));

@@ -287,6 +287,15 @@ public class DataTests : Play
         Assert.Equal(7, cannon.ObtainPromotionTicket);
         Assert.Equal(30, cannon.defaultValue);
         Assert.Equal(0, SubGun(0).ObtainPromotionTicket);
+
+        // A refit stopped by one of an item that is not equipped refills its slot once, not again later.
+        Tank.UpdateEquipedItem(cannon);
+        Tank.UpdateEquipedItem(MainGun(1));
+        Act("run 2");
+        Tank.TankSlotList[0].UnEquipItem();
+        Tank.UpdateEquipedItem(MainGun(1));
+        Act("run 2");
+        Assert.Null(Tank.TankSlotList[0].item);
     }
 
     [Fact]
