@@ -16,6 +16,7 @@ public class CoinView : MonoBehaviour {
     private RectTransform parentRectTrs;
 
     private float nowValue = 0;
+    private double nowUnit = 1;
 
     private void OnValidate()
     {
@@ -55,6 +56,10 @@ public class CoinView : MonoBehaviour {
         //숫자 문자열로 바꾸는 코드
         int dividedCnt;
         float intGoalValue = StringNumber.ToFloat(goalValue, out dividedCnt);
+        // nowValue was counted in the last goal's units; bring it into this goal's units.
+        double unit = intGoalValue > 0 ? goalValue / intGoalValue : 1;
+        nowValue = (float)(nowValue * nowUnit / unit);
+        nowUnit = unit;
 
 
         float nowTime = 0;
